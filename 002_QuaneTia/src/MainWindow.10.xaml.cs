@@ -1,0 +1,740 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+using QuaneTia.Models;
+using Microsoft.EntityFrameworkCore;
+using Xceed.Wpf.Toolkit;
+using Xceed.Wpf.Toolkit.Core.Converters;
+using Newtonsoft.Json;
+using System.Windows.Markup;
+using ClosedXML.Excel;
+using Microsoft.Win32;
+using System.Net.Mail;
+using System.Net.Http;
+using System.Security.Cryptography.X509Certificates;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace QuaneTia
+{
+    /// <summary>
+    /// Логика взаимодействия для MainWindow.xaml
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        /// <summary>
+        /// Background upload of contract prices, hotel by hotel. All feedback goes through
+        /// ReportProgress with MessageInfo. A failure in one offer or group is contained, but a
+        /// failure anywhere else ends the whole run through the outer catch.
+        /// </summary>
+        private void worker_LoadContracts(object sender, DoWorkEventArgs e)
+        {
+            try
+            {
+                // This context serves the per-hotel queries and the mapping lookups. The cached
+                // lookups come from _context.
+                using (var context = new AppDbContext())
+                {
+
+
+                    (sender as BackgroundWorker).ReportProgress(0, new MessageInfo()
+                    {
+                        inContract = false,
+                        pr = 0,
+                        message = $"{DateTime.Now.ToString("dd.MM.yy HH:mm:ss")}: {"Проверка вариантов размещений..."}",
+                        showWaiting = true,
+                    }); ;
+
+
+                    (sender as BackgroundWorker).ReportProgress(0, new MessageInfo()
+                    {
+                        inContract = false,
+                        pr = 0,
+                        message = $"{DateTime.Now.ToString("dd.MM.yy HH:mm:ss")}: {"Проверка вспомогательных данных..."}",
+                        showWaiting = true,
+                    }); ;
+
+
+                    // These lookups live on the window and load only while empty. They are filled
+                    // on the first run and reused afterwards, and an empty table is queried again
+                    // on every run. They are read through _context, not the local context.
+                    if (!CityEx.Any())
+                    {
+                        CityEx = _context.CitiesEx.Include(x => x.Hotels).Where(c => c.AppSettingsId == _appSettings.id).AsNoTracking().ToList();
+                    }
+
+                    if (!Pansions.Any())
+                    {
+                        Pansions = _context.Pansions.AsNoTracking().Where(x => x.AppSettingsId == _appSettings.id).ToList();
+                    }
+
+                    if (!Placements.Any())
+                    {
+                        Placements = _context.HPlacements.Where(h => h.AppSettingsId == _appSettings.id).ToList();
+                    }
+
+                    if (!spoTypes.Any())
+                    {
+                        ReloadSpoTypesForWorker();
+                    }
+
+                    if (!roomtypes.Any())
+                    {
+                        // Room types are loaded for all settings, unlike the lookups above.
+                        roomtypes = _context.RoomTypes.ToList();
+                    }
+
+                    // Hotel rooms are needed only for MASTER uploads.
+                    if (_appSettings.PartnerName == "MASTER")
+                    {
+                        if (!HotelRooms.Any())
+                        {
+                            HotelRooms = _context.HotelRooms.ToList();
+                        }
+                    }
+
+                    var SQLHelper = new SqlHelper(_connectionString);
+                    // Without a connection no hotel is processed, but the finish message is still
+                    // sent.
+                    if (SQLHelper.IsConnection)
+                    {
+                        var hotels = new List<Pair>();
+                        // partner_id > 0 is false for null, so partner_id.Value below never
+                        // throws.
+                        var availableHotelsQuery = CityEx
+                            .SelectMany(x => x.Hotels)
+                            .Where(x => x.partner_id > 0);
+
+                        // Without LoadAllHotels only hotels marked isLoad are uploaded.
+                        if (!LoadAllHotels)
+                        {
+                            availableHotelsQuery = availableHotelsQuery.Where(x => x.isLoad);
+                        }
+                        hotels = availableHotelsQuery
+       .Select(x => new Pair { key = x.hotel_id, name = x.hotelname, partner_id = x.partner_id.Value, min = x.child_minage, max = x.child_maxage })
+       .ToList();
+                        // Inside the loop countHotels is at least 1, so the percentage never
+                        // divides by zero. Integer division gives step 1 of 3 → 33 and step 3 of 3
+                        // → 100.
+                        var countHotels = hotels.Count();
+
+                        if (_appSettings.PartnerName != "MASTER")
+                        {
+
+                            // .Result blocks this worker thread until the query ends. A failure
+                            // surfaces as an AggregateException and ends the whole run through the
+                            // outer catch.
+                            bnot = SQLHelper.GeWithoutMeal().Result;
+                            // Runs once per run, before any hotel, and only for non-MASTER
+                            // partners.
+                            UpdateStopList();
+
+                        }
+
+
+
+                        var step = 0;
+                        foreach (var h in hotels)
+                        {
+                            // Progress is reported before the hotel is processed, so the bar
+                            // reaches 100 when the last hotel starts.
+                            step += 1;
+
+
+                            (sender as BackgroundWorker).ReportProgress(0, new MessageInfo()
+                            {
+                                inContract = false,
+                                pr = step * 100 / countHotels,
+                                message = $"{DateTime.Now.ToString("dd.MM.yy HH:mm:ss")}: Загрузка данных по отелю: {h.name}...",
+                                showWaiting = false,
+                            });
+
+                            // Room categories of this hotel with no partner mapping (null or 0)
+                            // under the current settings. Contracts reached only through them are
+                            // not loaded.
+                            var notPartnerRoomsHash = new HashSet<int>(context.RoomCategoryEx.AsNoTracking().Where(x => x.hotel_id == h.key && (x.partner_id == null || x.partner_id == 0)
+    && x.AppSettingsId == _appSettings.id).Select(x => x.rc_id).ToList());
+
+
+                            // Distinct contracts reachable from the mapped room categories of this
+                            // hotel's sub-hotels.
+                            var contractIds = context.RoomCategory
+                                .AsNoTracking()
+                                .Include(c => c.SubHotel)
+                                .Include(c => c.RoomContracts)
+                                .ThenInclude(rc => rc.Prices)
+                                .Where(x => x.SubHotel.hotel_id == h.key && !notPartnerRoomsHash.Contains(x.rc_id))
+                                .SelectMany(x => x.RoomContracts.Select(rc => rc.contract_id))
+                                .Distinct().ToList();
+
+                            var contractIdsHash = new HashSet<int>(contractIds);
+
+                            // Loads each contract with surcharges, SPO, rooms up to the hotel, and
+                            // prices. All later steps read from this graph instead of querying
+                            // again.
+                            var offers = context.Contracts.AsNoTracking()
+                                .Include(c => c.Surcharges)
+                                .Include(c => c.Spo)
+                                .Include(c => c.RoomContracts)
+                                .ThenInclude(rc => rc.RoomCategory)
+                                .ThenInclude(cat => cat.SubHotel)
+                                .ThenInclude(sh => sh.Hotel)
+                                .Include(c => c.RoomContracts)
+                                .ThenInclude(rc => rc.Prices)
+                                .Where(x => contractIdsHash.Contains(x.contract_id))
+                                .ToList();
+
+                            // Builds the upload groups. A contract with an SPO is keyed by kind
+                            // and booking code, so contracts sharing both are uploaded as one
+                            // offer. A contract without an SPO gets its own "Ordinary_" group. For
+                            // example, SPO contracts with MINSTAYNIGHT 7, 7 and 14 become
+                            // "#K_B_Days_7" (two contracts) and "#K_B_Days_14" (one).
+                            var download_offers_before = offers
+    .GroupBy(c => c.Spo != null
+        ? $"#{c.Spo.SPO_KIND}_{c.Spo.BOOKINGCODE}"
+        : $"Ordinary_{c.contract_id}")
+    .SelectMany(g =>
+    {
+        // SPO keys always start with "#", so only groups of contracts without an SPO match here.
+        if (g.Key.StartsWith("Ordinary_"))
+        {
+            return new[] { new { Key = g.Key, Group = g.ToList() } };
+        }
+
+        // Contracts with no MINSTAYNIGHT are dropped when a group is split by stay length. They
+        // stay in the group only when there is at most one stay length, as the next branch shows.
+        var subGroups = g.GroupBy(c => c.Spo?.MINSTAYNIGHT)
+                         .Where(subGroup => subGroup.Key.HasValue)
+                         .ToList();
+
+        if (subGroups.Count <= 1)
+        {
+            return new[] { new { Key = g.Key, Group = g.ToList() } };
+        }
+
+        return subGroups.Select(subGroup => new
+        {
+            Key = $"{g.Key}_Days_{subGroup.Key.Value}",
+            Group = subGroup.ToList()
+        });
+    })
+    .ToDictionary(x => x.Key, x => x.Group);
+
+
+
+                            // MASTER uploads each contract separately. The grouping above is used
+                            // only by the other branch.
+                            if (_appSettings.PartnerName == "MASTER")
+                            {
+
+                                foreach (var offer in offers)
+                                {
+                                    // Only offers accepted by CreateAutoCostoffer are uploaded,
+                                    // and cancellation is checked only for those.
+                                    if (CreateAutoCostoffer(h, offer))
+                                    {
+                                        if (MasterAutoLoadWorker.CancellationPending)
+                                        {
+                                            e.Cancel = true;
+                                            (sender as BackgroundWorker).ReportProgress(0, new MessageInfo()
+                                            {
+                                                inContract = false,
+                                                pr = step * 100 / countHotels,
+                                                message = $"Остановлено пользователем",
+                                                showWaiting = false,
+                                            });
+                                            return;
+                                        }
+
+                                        // Any failure while building or sending one offer's costs
+                                        // is dropped without a message, and the next offer is
+                                        // tried.
+                                        try
+                                        {
+                                            var costs = new List<tbl_cost>();
+
+                                            // Room types come from the offer, so a missing
+                                            // RoomType fails the whole offer.
+                                            foreach (var roomcontract in offer.RoomContracts)
+                                            {
+                                                // Keeps prices whose total adults (adult +
+                                                // adult_exb) and total children (child + child_exb +
+                                                // child_abf) fit the configured limits. With adult
+                                                // limit 2, a price with adult 2 and adult_exb 1 is
+                                                // excluded.
+                                                var prices = roomcontract.Prices.Where(x => x.adult + x.adult_exb <= _appSettings.adult
+                                                    && x.child + x.child_exb + x.child_abf <= _appSettings.child).ToList();
+
+                                                // pansion_kinds gathers every distinct pansion among
+                                                // the filtered prices with the same placement and
+                                                // date range. Each such row carries the same list.
+                                                // HR_DOP is 1 exactly when H_PLACEMENT_ID is 1.
+                                                costs.AddRange(prices.Select(price => new tbl_cost
+                                                {
+                                                    CS_DEPARTCODE = offer.DepartureCode,
+                                                    CS_VARIANT = 0,
+                                                    CS_DATEBEG = price.date_from,
+                                                    CS_DATEEND = price.date_to,
+                                                    CS_NIGHTS = price.night,
+                                                    CS_WEEKEND = 0,
+                                                    CS_CODE = offer.contract_id,
+                                                    contract_id = offer.contract_id,
+                                                    partner_id = offer.partner_id.GetValueOrDefault(),
+                                                    hotel_id = h.key,
+                                                    room_id = roomcontract.RoomCategory.rc_id,
+                                                    place_id = price.H_PLACEMENT_ID,
+                                                    pansion_kinds = prices.Where(x => x.H_PLACEMENT_ID == price.H_PLACEMENT_ID
+                                                        && x.date_from == price.date_from && x.date_to == price.date_to)
+                                                        .Select(x => x.Pansion).Distinct().ToList(),
+                                                    CS_COST = price.Value,
+                                                    CS_SUBCODE1 = price.adult,
+                                                    CS_SUBCODE2 = price.adult_exb,
+                                                    CS_SUBCODE5 = price.child,
+                                                    CS_SUBCODE3 = price.child_abf,
+                                                    CS_SUBCODE4 = price.child_exb,
+                                                    HR_DOP = price.H_PLACEMENT_ID == 1 ? 1 : 0,
+                                                    Class = $"{offer.RoomType.PartnerClass} - {offer.RoomType.vertical_name}",
+                                                    CategoryType = offer.RoomType.PartnerRoomType,
+                                                    RoomSize = offer.RoomType.vertical_size,
+                                                    HotelRoomCode = offer.RoomType.PartnerClass,
+                                                    Name = offer.RoomType.vertical_name,
+                                                    NightsCnt = offer.contract_resedence_max,
+
+                                                }));
+                                            }
+
+
+
+
+                                            // Only rows with at least one adult and a CS_SUBCODE2
+                                            // value are sent. The call runs once per offer, even
+                                            // when the list is empty.
+                                            SQLHelper.SendMasterCostsOptimized(costs.Where(x => x.CS_SUBCODE1 > 0 && x.CS_SUBCODE2 is not null).ToList());
+
+                                            var currentContract = $"{h.name}=>{offer.contract_id}";
+                                            if (offer.Spo != null)
+                                            {
+                                                currentContract += $" (СПО: {offer.Spo.SPO_KIND})";
+                                            }
+                                            else
+                                            {
+                                                // Shown as "Hotel=>id (Базовый контракт.)" for
+                                                // contracts without an SPO.
+                                                currentContract += " (Базовый контракт.)";
+                                            }
+
+                                            (sender as BackgroundWorker).ReportProgress(0, new MessageInfo()
+                                            {
+                                                inContract = true,
+                                                pr = step * 100 / countHotels,
+                                                message = "",
+                                                isattach = false,
+                                                cmessage = $"{DateTime.Now.ToString("dd.MM.yy HH:mm:ss")}: {currentContract}",
+                                                showWaiting = false,
+                                            }); ;
+
+                                        }
+                                        catch
+                                        {
+
+                                        }
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                // Runs once per hotel over all its groups, before any group is
+                                // uploaded.
+                                SQLHelper.CheckSamoOffers(download_offers_before, _settings, h.partner_id);
+
+                                foreach (var offer in download_offers_before)
+                                {
+                                    // Cancellation is checked before each group. Returning here
+                                    // skips the final "Выгрузка окончена" message, so the last
+                                    // message shown is the stop notice.
+                                    if (MasterAutoLoadWorker.CancellationPending)
+                                    {
+                                        e.Cancel = true;
+                                        (sender as BackgroundWorker).ReportProgress(0, new MessageInfo()
+                                        {
+                                            inContract = false,
+                                            pr = step * 100 / countHotels,
+                                            message = $"Остановлено пользователем",
+                                            showWaiting = false,
+                                        });
+                                        return;
+                                    }
+
+                                    try
+                                    {
+
+                                        var sposid = GetSamoSpo(offer, h.partner_id);
+                                        // GroupBy never produces an empty group, so FirstOrDefault
+                                        // always returns a contract here.
+                                        var spotype = GetSamoSpoType(offer.Value.FirstOrDefault());
+                                        // A zero SPO type is thrown here and caught at the end of
+                                        // this group. The group is reported and skipped, and the
+                                        // loop goes on to the next group.
+                                        if (spotype == 0)
+                                        {
+                                            throw new Exception("Тип СПО неверный.");
+                                        }
+                                        var costs = new List<tbl_samoprice>();
+                                        var countPrices = 0;
+                                        // Rows are built from the contracts UpdateContractsDays
+                                        // returns, not directly from the group.
+                                        foreach (var c in UpdateContractsDays(offer.Value))
+                                        {
+                                            foreach (var roomcontract in c.RoomContracts)
+                                            {
+                                                // This query runs once per room contract, for the
+                                                // current settings only.
+                                                var samoroomtype = context.RoomCategoryEx.FirstOrDefault(c => c.rc_id == roomcontract.RoomCategory.rc_id && c.AppSettingsId == _appSettings.id);
+
+                                                if (samoroomtype is not null)
+                                                {
+                                                    // A null partner_id also passes this check, because
+                                                    // null != 0. Such rows get room 0 and are filtered
+                                                    // out before sending. Unmapped categories can still
+                                                    // reach this point because a contract found through
+                                                    // one mapped category may cover other categories
+                                                    // too.
+                                                    if (samoroomtype.partner_id != 0)
+                                                    {
+                                                        var prices = roomcontract.Prices.Where(x => x.adult + x.adult_exb <= _appSettings.adult
+                                                    && x.child + x.child_exb + x.child_abf <= _appSettings.child).ToList();
+                                                        // Counts prices after the occupancy filter but
+                                                        // before the placement filter and bonus expansion.
+                                                        // The "X из Y" report can therefore exceed Y: 10
+                                                        // prices with 3 bonus pairs can send 30 rows "из
+                                                        // 10".
+                                                        countPrices += prices.Count();
+
+
+
+                                                        var hashPlaces = GetSamoHRPlaces(prices.Select(x => x.HPlacement).Distinct().ToList(), h);
+
+                                                        // Keeps only prices whose placement has a partner
+                                                        // mapping. Because of this, the hashPlaces[...]
+                                                        // lookups below cannot throw.
+                                                        prices = prices.Where(x => hashPlaces.ContainsKey(x.HPlacement)).ToList();
+
+                                                        // Bonus handling is chosen by the text of the group
+                                                        // key. It applies whenever the SPO kind or booking
+                                                        // code contains "Bonusnights".
+                                                        if (offer.Key.Contains("Bonusnights"))
+                                                        {
+                                                            // Turns BonusNote into pairs. The text is split on
+                                                            // line breaks and square brackets, and empty pieces
+                                                            // are dropped. Each remaining piece must be "a,b"
+                                                            // with two integers. Anything else makes Convert
+                                                            // throw, and the whole group is then reported and
+                                                            // skipped. A repeated a makes the first ToDictionary
+                                                            // throw. The result maps each b to the smallest a
+                                                            // seen with it, in the order each b first appears.
+                                                            // Example: "[0,100]\n[5,0]" gives {100→0, 0→5}.
+                                                            var nightpairs = offer.Value.FirstOrDefault().Spo.BonusNote.Split(new string[] { "\r\n", "\r", "\n", "[", "]" }, StringSplitOptions.None)
+           .Where(x => !string.IsNullOrEmpty(x))
+           .ToDictionary(item => Convert.ToInt32(item.Split(",", StringSplitOptions.None)[0]), item => Convert.ToInt32(item.Split(",", StringSplitOptions.None)[1]))
+           .GroupBy(x => x.Value)
+           .ToDictionary(x => x.Key, x => x.Min(b => b.Key));
+
+
+                                                            // Если в контракте есть наценки, то проверяем их и разбиваем на периоды контрактные
+                                                            if (roomcontract.Contract.Surcharges.Any())
+                                                            {
+                                                                List<SchPair> mySchPeriods = getSchPeriods(roomcontract);
+
+
+                                                                if (!mySchPeriods.Any())
+                                                                {
+                                                                    // Each price gives one row per pair. NDAY is a+1.
+                                                                    // LDAY is the next pair's a+1, or 0 when b is 0, so
+                                                                    // the pair with b = 0 must come last or ElementAt(i
+                                                                    // + 1) runs past the end and throws. DISCOUNT is 100
+                                                                    // − b, and CNIGHTS is MINSTAYNIGHT minus the
+                                                                    // previous pair's a. With MINSTAYNIGHT 7 and the
+                                                                    // pairs above: row 1 has NDAY 1, LDAY 6, DISCOUNT 0,
+                                                                    // CNIGHTS 7; row 2 has NDAY 6, LDAY 0, DISCOUNT 100,
+                                                                    // CNIGHTS 7.
+                                                                    for (int i = 0; i < nightpairs.Count(); i++)
+                                                                    {
+                                                                        costs.AddRange(prices.Select(price => new tbl_samoprice
+                                                                        {
+                                                                            id = Guid.NewGuid(),
+                                                                            samoid = Guid.NewGuid(),
+                                                                            room = samoroomtype.partner_id.GetValueOrDefault(),
+                                                                            htplace = hashPlaces[price.HPlacement],
+                                                                            H_FROM = price.date_from,
+                                                                            H_TO = price.date_to,
+                                                                            H_NIGHTS = price.night,
+                                                                            H_FLAG = 0,
+                                                                            NDAY = nightpairs.ElementAt(i).Value + 1,
+                                                                            LDAY = nightpairs.ElementAt(i).Key == 0 ? 0 : nightpairs.ElementAt(i + 1).Value + 1,
+                                                                            CNIGHTS = i > 0 ? offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT - nightpairs.ElementAt(i - 1).Value : offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT,
+                                                                            BR_NIGHTS = offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT,
+                                                                            DISCOUNT = 100 - nightpairs.ElementAt(i).Key,
+                                                                            ageid = 1,
+                                                                            DOPBEDS = price.H_PLACEMENT_ID == 1 ? 1 : 0,
+                                                                            adult = price.adult,
+                                                                            exbed = price.adult_exb,
+                                                                            child = price.child,
+                                                                            ageminfr = price.child_exb,
+                                                                            agemaxfr = price.child_abf,
+                                                                            v_spo_id = sposid,
+                                                                            val_new = price.Value
+                                                                        }));
+
+
+
+                                                                    }
+                                                                }
+                                                                else
+                                                                {
+                                                                    foreach (var p in mySchPeriods)
+                                                                    {
+                                                                        for (int i = 0; i < nightpairs.Count(); i++)
+                                                                        {
+                                                                            costs.AddRange(prices.Select(price => new tbl_samoprice
+                                                                            {
+                                                                                id = Guid.NewGuid(),
+                                                                                samoid = Guid.NewGuid(),
+                                                                                room = samoroomtype.partner_id.GetValueOrDefault(),
+                                                                                htplace = hashPlaces[price.HPlacement],
+                                                                                H_FROM = price.date_from,
+                                                                                H_TO = price.date_to,
+                                                                                H_NIGHTS = price.night,
+                                                                                H_FLAG = 0,
+                                                                                NDAY = nightpairs.ElementAt(i).Value + 1,
+                                                                                LDAY = nightpairs.ElementAt(i).Key == 0 ? 0 : nightpairs.ElementAt(i + 1).Value + 1,
+                                                                                CNIGHTS = i > 0 ? offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT - nightpairs.ElementAt(i - 1).Value : offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT,
+                                                                                BR_NIGHTS = offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT,
+                                                                                DISCOUNT = 100 - nightpairs.ElementAt(i).Key,
+                                                                                ageid = 1,
+                                                                                DOPBEDS = price.H_PLACEMENT_ID == 1 ? 1 : 0,
+                                                                                adult = price.adult,
+                                                                                exbed = price.adult_exb,
+                                                                                child = price.child,
+                                                                                ageminfr = price.child_exb,
+                                                                                agemaxfr = price.child_abf,
+                                                                                v_spo_id = sposid,
+                                                                                val_new = price.Value
+                                                                            }));
+                                                                        }
+                                                                    }
+                                                                }
+
+                                                            }
+                                                            else
+                                                            {
+                                                                for (int i = 0; i < nightpairs.Count(); i++)
+                                                                {
+                                                                    costs.AddRange(prices.Select(price => new tbl_samoprice
+                                                                    {
+                                                                        id = Guid.NewGuid(),
+                                                                        samoid = Guid.NewGuid(),
+                                                                        room = samoroomtype.partner_id.GetValueOrDefault(),
+                                                                        htplace = hashPlaces[price.HPlacement],
+                                                                        H_FROM = price.date_from,
+                                                                        H_TO = price.date_to,
+                                                                        H_NIGHTS = price.night,
+                                                                        H_FLAG = 0,
+                                                                        NDAY = nightpairs.ElementAt(i).Value + 1,
+                                                                        LDAY = nightpairs.ElementAt(i).Key == 0 ? 0 : nightpairs.ElementAt(i + 1).Value + 1,
+                                                                        CNIGHTS = i > 0 ? offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT - nightpairs.ElementAt(i - 1).Value : offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT,
+                                                                        BR_NIGHTS = offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT,
+                                                                        DISCOUNT = 100 - nightpairs.ElementAt(i).Key,
+                                                                        ageid = 1,
+                                                                        DOPBEDS = price.H_PLACEMENT_ID == 1 ? 1 : 0,
+                                                                        adult = price.adult,
+                                                                        exbed = price.adult_exb,
+                                                                        child = price.child,
+                                                                        ageminfr = price.child_exb,
+                                                                        agemaxfr = price.child_abf,
+                                                                        v_spo_id = sposid,
+                                                                        val_new = price.Value
+                                                                    }));
+                                                                }
+                                                            }
+
+                                                        }
+                                                        // Если это обычный контракт
+                                                        else
+                                                        {
+                                                            if (roomcontract.Contract.Surcharges.Any())
+                                                            {
+
+                                                                List<SchPair> mySchPeriods = getSchPeriods(roomcontract);
+
+                                                                // When the contract has surcharges but no periods
+                                                                // come back, rows are written as for a contract
+                                                                // without surcharges.
+                                                                if (!mySchPeriods.Any())
+                                                                {
+                                                                    costs.AddRange(prices.Select(price => new tbl_samoprice
+                                                                    {
+                                                                        id = Guid.NewGuid(),
+                                                                        samoid = Guid.NewGuid(),
+                                                                        room = samoroomtype.partner_id.GetValueOrDefault(),
+                                                                        htplace = hashPlaces[price.HPlacement],
+                                                                        ageid = 1,
+                                                                        DOPBEDS = price.H_PLACEMENT_ID == 1 ? 1 : 0,
+                                                                        adult = price.adult,
+                                                                        exbed = price.adult_exb,
+                                                                        child = price.child,
+                                                                        ageminfr = price.child_exb,
+                                                                        agemaxfr = price.child_abf,
+                                                                        v_spo_id = sposid,
+                                                                        val_new = price.Value,
+                                                                        H_FROM = price.date_from,
+                                                                        H_TO = price.date_to,
+                                                                        H_NIGHTS = price.night,
+                                                                    }));
+
+                                                                }
+                                                                else
+                                                                {
+                                                                    foreach (var p in mySchPeriods)
+                                                                    {
+                                                                        costs.AddRange(prices.Select(price => new tbl_samoprice
+                                                                        {
+                                                                            id = Guid.NewGuid(),
+                                                                            samoid = Guid.NewGuid(),
+                                                                            room = samoroomtype.partner_id.GetValueOrDefault(),
+                                                                            htplace = hashPlaces[price.HPlacement],
+                                                                            ageid = 1,
+                                                                            DOPBEDS = price.H_PLACEMENT_ID == 1 ? 1 : 0,
+                                                                            adult = price.adult,
+                                                                            exbed = price.adult_exb,
+                                                                            child = price.child,
+                                                                            ageminfr = price.child_exb,
+                                                                            agemaxfr = price.child_abf,
+                                                                            v_spo_id = sposid,
+                                                                            val_new = price.Value,
+                                                                            H_FROM = price.date_from,
+                                                                            H_TO = price.date_to,
+                                                                            H_NIGHTS = price.night,
+                                                                        }));
+                                                                    }
+                                                                }
+                                                            }
+                                                            //иначе просто записываем
+                                                            else
+                                                            {
+                                                                // Non-bonus rows leave NDAY, LDAY, CNIGHTS,
+                                                                // BR_NIGHTS, DISCOUNT and H_FLAG at their defaults.
+                                                                costs.AddRange(prices.Select(price => new tbl_samoprice
+                                                                {
+                                                                    id = Guid.NewGuid(),
+                                                                    samoid = Guid.NewGuid(),
+                                                                    room = samoroomtype.partner_id.GetValueOrDefault(),
+                                                                    htplace = hashPlaces[price.HPlacement],
+                                                                    ageid = 1,
+                                                                    DOPBEDS = price.H_PLACEMENT_ID == 1 ? 1 : 0,
+                                                                    adult = price.adult,
+                                                                    exbed = price.adult_exb,
+                                                                    child = price.child,
+                                                                    ageminfr = price.child_exb,
+                                                                    agemaxfr = price.child_abf,
+                                                                    v_spo_id = sposid,
+                                                                    val_new = price.Value,
+                                                                    H_FROM = price.date_from,
+                                                                    H_TO = price.date_to,
+                                                                    H_NIGHTS = price.night,
+                                                                }));
+                                                            }
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                        }
+
+                                        // Only rows with both a partner room and a partner
+                                        // placement above zero are sent. If none remain, nothing
+                                        // is sent but the group is still reported.
+                                        if (costs.Where(x => x.htplace > 0 && x.room > 0).Any())
+                                        {
+                                            var result_mes = SQLHelper.SendSamoCostsOptimized(costs.Where(x => x.htplace > 0 && x.room > 0).ToList());
+                                            // Every message returned by the send is shown as its
+                                            // own progress line.
+                                            if (result_mes.Any())
+                                            {
+                                                foreach (var m in result_mes)
+                                                {
+                                                    (sender as BackgroundWorker).ReportProgress(0, new MessageInfo()
+                                                    {
+                                                        inContract = true,
+                                                        pr = step * 100 / countHotels,
+                                                        message = m ?? "",
+                                                        isattach = false,
+                                                        cmessage = m ?? "",
+                                                        showWaiting = false,
+                                                    }); ;
+                                                }
+                                            }
+                                        }
+
+                                        var currentContract = $"{h.name}=>{offer.Key}";
+                                        // Result looks like "Hotel=>key-Записей:12 из 10 (СПО:
+                                        // key)". The count is of rows that passed the send filter.
+                                        currentContract = $"{currentContract}-Записей:{costs.Where(x => x.htplace > 0 && x.room > 0).Count()} из {countPrices} (СПО: {offer.Key})";
+
+                                        (sender as BackgroundWorker).ReportProgress(0, new MessageInfo()
+                                        {
+                                            inContract = true,
+                                            pr = step * 100 / countHotels,
+                                            message = "",
+                                            isattach = true,
+                                            cmessage = $"{DateTime.Now.ToString("dd.MM.yy HH:mm:ss")}: {currentContract}",
+                                            showWaiting = false,
+                                        });
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        (sender as BackgroundWorker).ReportProgress(0, new MessageInfo()
+                                        {
+                                            inContract = true,
+                                            isattach = false,
+                                            pr = step * 100 / countHotels,
+                                            message = ex.Message,
+                                            showWaiting = false,
+                                            cmessage = ex.Message,
+                                        });
+
+                                    }
+                                }
+
+
+                            }
+                        }
+                    }
+                    (sender as BackgroundWorker).ReportProgress(0, new MessageInfo()
+                    {
+                        inContract = false,
+                        message = $"{DateTime.Now.ToString("dd.MM.yy HH:mm:ss")}: Выгрузка окончена.",
+                        showWaiting = false,
+                    });
+
+                }
+            }
+            catch (Exception ex)
+            {
+                (sender as BackgroundWorker).ReportProgress(0, new MessageInfo()
+                {
+                    inContract = false,
+                    showWaiting = false,
+                    message = $"Ошибка выполнения: {ex.Message}"
+                });
+            }
+
+
+        }
+
+    }
+}

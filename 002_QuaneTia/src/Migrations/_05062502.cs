@@ -1,0 +1,79 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace QuaneTia.Migrations
+{
+    /// <inheritdoc />
+    public partial class _05062502 : Migration
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            // The constraint and then its index must go before the column, because SQL Server will
+            // not drop a column that either still references.
+            migrationBuilder.DropForeignKey(
+                name: "FK_Surcharges_Contracts_Contaractcontract_id",
+                table: "Surcharges");
+
+            migrationBuilder.DropIndex(
+                name: "IX_Surcharges_Contaractcontract_id",
+                table: "Surcharges");
+
+            // Only the duplicate link column is dropped. The surcharge rows and their contract_id
+            // values stay and become the link.
+            migrationBuilder.DropColumn(
+                name: "Contaractcontract_id",
+                table: "Surcharges");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_Surcharges_contract_id",
+                table: "Surcharges",
+                column: "contract_id");
+
+            // Every existing contract_id must match a Contracts row for this to succeed. After
+            // that, deleting a contract also deletes its surcharges.
+            migrationBuilder.AddForeignKey(
+                name: "FK_Surcharges_Contracts_contract_id",
+                table: "Surcharges",
+                column: "contract_id",
+                principalTable: "Contracts",
+                principalColumn: "contract_id",
+                onDelete: ReferentialAction.Cascade);
+        }
+
+        /// <inheritdoc />
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.DropForeignKey(
+                name: "FK_Surcharges_Contracts_contract_id",
+                table: "Surcharges");
+
+            migrationBuilder.DropIndex(
+                name: "IX_Surcharges_contract_id",
+                table: "Surcharges");
+
+            // Existing rows get 0 here, and the constraint added below is checked against that
+            // value.
+            migrationBuilder.AddColumn<int>(
+                name: "Contaractcontract_id",
+                table: "Surcharges",
+                type: "int",
+                nullable: false,
+                defaultValue: 0);
+
+            migrationBuilder.CreateIndex(
+                name: "IX_Surcharges_Contaractcontract_id",
+                table: "Surcharges",
+                column: "Contaractcontract_id");
+
+            migrationBuilder.AddForeignKey(
+                name: "FK_Surcharges_Contracts_Contaractcontract_id",
+                table: "Surcharges",
+                column: "Contaractcontract_id",
+                principalTable: "Contracts",
+                principalColumn: "contract_id",
+                onDelete: ReferentialAction.Cascade);
+        }
+    }
+}
