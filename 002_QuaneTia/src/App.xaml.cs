@@ -1,9 +1,5 @@
 using QuaneTia.Core;
-using QuaneTia.InnerServices;
 using QuaneTia.Models;
-using QuaneTia.ViewModels;
-using QuaneTia.Views;
-using LicenseManager.Views;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Design;
 using Microsoft.Extensions.DependencyInjection;

@@ -1,5 +1,4 @@
 using QuaneTia.Core;
-using QuaneTia.InnerServices;
 using QuaneTia.Models;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Design;

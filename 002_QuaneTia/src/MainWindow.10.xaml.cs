@@ -11,7 +11,6 @@ using System.Windows.Input;
 using QuaneTia.Models;
 using Microsoft.EntityFrameworkCore;
 using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.Core.Converters;
 using Newtonsoft.Json;
 using System.Windows.Markup;
 using ClosedXML.Excel;

@@ -21,10 +21,6 @@ using System.Windows.Markup;
 using ClosedXML.Excel;
 using QuaneTia.Extentions;
 using QuaneTia.Models;
-using QuaneTia.Residence;
-using QuaneTia.SqliteMigrations;
-using QuaneTia.Update;
-using QuaneTia.Windows;
 using Microsoft.Data.SqlClient;
 using Microsoft.Data.SqlClient.Server;
 using Microsoft.EntityFrameworkCore;
@@ -111,7 +107,7 @@ namespace QuaneTia
                         co.SaveChanges();
                         co.ChangeTracker.Clear();
                         // The extra action is added only for an SPO contract with a non-empty bn.
-                        if (contract.Spo != null && !string.IsNullOrEmpty(contract.Spo.bn))
+                        if (contract.Spo != null && !string.IsNullOrEmpty(contract.Spo.BonusNote))
                         {
                             var _bnact = sql_helper.AddBnAction(_costOffer, contract, res, hotel.name).Result;
                         }

@@ -1,4 +1,3 @@
-using QuaneTia.MicrosoftSQL_DB;
 using QuaneTia.Models;
 using Microsoft.EntityFrameworkCore;
 using System;

@@ -1,9 +1,6 @@
 using DocumentFormat.OpenXml.Spreadsheet;
 using QuaneTia.Models;
-using QuaneTia.Parsers;
 using QuaneTia.Properties;
-using MDB.Jaldalix;
-using MDB.Jaldalix.Common;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using System;

@@ -1,9 +1,5 @@
 using ClosedXML.Excel;
-using QuaneTia.Dialogs;
 using QuaneTia.Models;
-using QuaneTia.Models.LOH2;
-using QuaneTia.Services;
-using QuaneTia.Services.Convert;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.ChangeTracking;
 using Microsoft.Win32;
@@ -26,8 +22,6 @@ using System.Windows.Input;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using Xceed.Wpf.Toolkit;
-using static QuaneTia.Services.Convert.DataConversion;
-using static QuaneTia.Services.Convert.DataConvertService;
 using Clipboard = System.Windows.Clipboard;
 using ComboBox = System.Windows.Controls.ComboBox;
 using DataGrid = System.Windows.Controls.DataGrid;
@@ -44,7 +38,7 @@ namespace QuaneTia
     /// </summary>
     public partial class MainWindow : Window
     {
-        private async Task MakeTemplate_Click(object sender, RoutedEventArgs e)
+        private async Task RefreshRooms(bool isAuto)
         {
             var item1 = treeView1.SelectedItem;
             progressTicker.Start();

@@ -11,7 +11,6 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Text.Json;
 using System.Windows;
-using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 using QuaneTia.Core;
 using Newtonsoft.Json;
 using QuaneTia.Models;

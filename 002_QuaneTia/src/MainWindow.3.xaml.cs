@@ -1,11 +1,7 @@
 using ClosedXML.Excel;
-using QuaneTia.Commands;
 using QuaneTia.Core;
-using QuaneTia.Enums;
 using QuaneTia.Extentions;
 using QuaneTia.Models;
-using QuaneTia.Ucl;
-using QuaneTia.ViewModels;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;

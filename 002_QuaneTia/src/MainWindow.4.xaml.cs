@@ -1,6 +1,5 @@
 using ClosedXML.Excel;
 using QuaneTia.Extentions;
-using QuaneTia.Implementations;
 using QuaneTia.Models;
 using Microsoft.EntityFrameworkCore;
 using System;

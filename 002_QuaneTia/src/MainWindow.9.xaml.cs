@@ -1,5 +1,4 @@
 using QuaneTia.Extentions;
-using QuaneTia.Loaders;
 using QuaneTia.Models;
 using Microsoft.EntityFrameworkCore;
 using System;

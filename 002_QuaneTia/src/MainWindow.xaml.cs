@@ -1,10 +1,7 @@
 using ClosedXML.Excel;
 using QuaneTia.Core;
-using QuaneTia.Core.Scrappers;
 using QuaneTia.Extentions;
-using QuaneTia.Helpers;
 using QuaneTia.Models;
-using QuaneTia.UserControls;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
@@ -310,7 +307,6 @@ public partial class MainWindow : Window
     private DispatcherTimer? _serviceKindTimer;
     private static double _currentRate = 0.0;  // приватное статическое поле для хранения значения
     private bool isLogintoDB = false;
-    private static double averageHotelTime = 0;
     private static string APIKEY = "YOUR_API_KEY";
     private static readonly HttpClient _mainHttpClient = new HttpClient
     {

@@ -1,7 +1,5 @@
 using QuaneTia.Extentions;
 using QuaneTia.Models;
-using QuaneTia.Pages;
-using QuaneTia.WpfControlLibrary;
 using System.Data.SqlClient;
 using System;
 using System.Data;
@@ -36,7 +34,7 @@ namespace QuaneTia
             {
                 int specialId = 0;
                 string query = "INSERT INTO [dbo].[Specials]([SP_Name], [SP_Type], [SP_IsActive], [SP_DateActive], [SP_Content], [SP_CreateDate], [SP_ShowOnline]) VALUES(@SP_Name, @SP_Type, @SP_IsActive, @SP_DateActive, @SP_Content, @SP_CreateDate, @SP_ShowOnline); SELECT SCOPE_IDENTITY();";
-                var content = CreateXml(Contract.Spo.bn);
+                var content = CreateXml(Contract.Spo.BonusNote);
                 using (SqlCommand command = new SqlCommand(query, _connection))
                 {
                     // The name joins the caller's name and the contract id. For example, "Sunrise"

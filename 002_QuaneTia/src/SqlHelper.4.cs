@@ -11,13 +11,8 @@ using System.Transactions;
 
 namespace QuaneTia
 {
-    public class SqlHelper
+    public partial class SqlHelper
     {
-        /// <summary>
-        /// Must be assigned before any call. The methods open it when it is not open and never
-        /// close it.
-        /// </summary>
-        public SqlConnection _connection;
         #region coststable
 
 

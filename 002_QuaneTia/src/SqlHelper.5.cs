@@ -16,9 +16,8 @@ namespace QuaneTia
     /// Every method opens the shared connection if it is not open and leaves it open. Closing it is
     /// the caller's job.
     /// </summary>
-    public class SqlHelper
+    public partial class SqlHelper
     {
-        public SqlConnection _connection;
         /// <summary>
         /// Replaces this partner's automatic stop-sales with the current stops of the given hotels.
         /// It returns messages for skipped rows or a fatal error, or an empty list when all
@@ -351,7 +350,7 @@ namespace QuaneTia
                         // "a,b". A piece without a comma throws, and a repeated a throws in
                         // ToDictionary. The pieces are then regrouped as b -> smallest a. Example:
                         // "[7,1][14,2][15,2]" gives {7:1,14:2,15:2}, then {1:7,2:14}.
-                        var scs = cont.Value.FirstOrDefault().Spo.bn.Split(new string[] { "\r\n", "\r", "\n", "[", "]" }, StringSplitOptions.None).Where(x => !string.IsNullOrEmpty(x)).ToDictionary(item => Convert.ToInt32(item.Split(",")[0]), item => Convert.ToInt32(item.Split(",")[1]))
+                        var scs = cont.Value.FirstOrDefault().Spo.BonusNote.Split(new string[] { "\r\n", "\r", "\n", "[", "]" }, StringSplitOptions.None).Where(x => !string.IsNullOrEmpty(x)).ToDictionary(item => Convert.ToInt32(item.Split(",")[0]), item => Convert.ToInt32(item.Split(",")[1]))
                             .GroupBy(x => x.Value).ToDictionary(x => x.Key,
                             x => x.Min(b => b.Key));
                         // The label is appended straight after the key, with no separator.

@@ -17,7 +17,6 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media.Animation;
 using System.Xaml;
-using static QuaneTia.SQLCommandBatch;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace QuaneTia

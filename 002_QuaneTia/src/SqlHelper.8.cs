@@ -233,7 +233,7 @@ namespace QuaneTia
 
 
 		/// <summary>
-		/// Returns true without writing anything when bn.Spo.bn is null or empty. Otherwise it
+		/// Returns true without writing anything when bn.Spo.BonusNote is null or empty. Otherwise it
 		/// inserts a description row and then a special-offer reference for coId. Both inserts are
 		/// always attempted, and the result is false if either one affected no rows.
 		/// </summary>
@@ -241,7 +241,7 @@ namespace QuaneTia
 		{
 			bool response = true;
 
-			if (string.IsNullOrEmpty(bn.Spo.bn))
+			if (string.IsNullOrEmpty(bn.Spo.BonusNote))
 				return true;
 
 			string queryMasterSpecial = @"INSERT INTO [dbo].[PartnerDescriptions] 
@@ -358,7 +358,7 @@ namespace QuaneTia
 		/// </summary>
 		public string CreateSnSH(Contract cn, CostOffer offer, int coId)
 		{
-			var groupedValues = cn.Spo.bn.Split(new[] { "\r\n", "\r", "\n", "[", "]" }, StringSplitOptions.None)
+			var groupedValues = cn.Spo.BonusNote.Split(new[] { "\r\n", "\r", "\n", "[", "]" }, StringSplitOptions.None)
 				.Where(x => !string.IsNullOrEmpty(x))
 				.ToDictionary(
 					item => Convert.ToInt32(item.Split(",")[0]),

@@ -11,13 +11,10 @@ using System.Linq;
 using Microsoft.Win32;
 using System.Windows.Controls;
 using Microsoft.EntityFrameworkCore;
-using QuaneTia.Data;
 using System.Windows;
 using System.Runtime.ConstrainedExecution;
-using Xceed.Wpf.Toolkit;
 using Newtonsoft.Json;
 using Task = System.Threading.Tasks.Task;
-using QuaneTia.Views;
 
 namespace QuaneTia
 {
@@ -28,7 +25,7 @@ namespace QuaneTia
     /// feed the next, so rows are created in dependency order: country, then region, then town,
     /// then hotel.
     /// </summary>
-    public class SqlHelper
+    public partial class SqlHelper
     {
         public SqlConnection _connection;
 

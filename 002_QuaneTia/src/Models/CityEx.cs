@@ -1,5 +1,4 @@
 using System.Windows;
-using static Dictionary;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.ComponentModel.DataAnnotations;

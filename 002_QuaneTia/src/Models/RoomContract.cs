@@ -1,5 +1,4 @@
 using System.Windows;
-using static Dictionary;
 using System.Runtime.CompilerServices;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -92,7 +91,7 @@ namespace QuaneTia.Models
                     {
                         desc += $"\nIS_EXB_FOC:     {Contract.Spo.IS_EXB_FOC}";
                         desc += $"\nIS_MEAL_INCLUDED_ATBONUSNIGHTS:     {Contract.Spo.IS_MEAL_INCLUDED_ATBONUSNIGHTS}";
-                        desc += "\nБесплатные ночи:     " + Contract.Spo.bn;
+                        desc += "\nБесплатные ночи:     " + Contract.Spo.BonusNote;
                         desc += $"\nMAXBONUSNIGHT:     {Contract.Spo.MAXBONUSNIGHT}";
                     }
                 }
