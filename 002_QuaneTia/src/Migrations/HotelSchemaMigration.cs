@@ -10,6 +10,23 @@ namespace QuaneTia.Migrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
+            // No earlier migration creates AttachHistories, which the last index below needs.
+            migrationBuilder.CreateTable(
+                name: "AttachHistories",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "int", nullable: false)
+                        .Annotation("SqlServer:Identity", "1, 1"),
+                    BaseId = table.Column<int>(type: "int", nullable: false),
+                    Date = table.Column<DateTime>(type: "datetime2", nullable: false),
+                    Desc = table.Column<string>(type: "nvarchar(max)", nullable: false),
+                    OriginalId = table.Column<int>(type: "int", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_AttachHistories", x => x.Id);
+                });
+
             migrationBuilder.CreateIndex(
                 name: "IX_UpdateServerHistory_TimeStamp",
                 table: "UpdateServerHistories",
@@ -103,6 +120,9 @@ namespace QuaneTia.Migrations
             migrationBuilder.DropIndex(
                 name: "IX_AttachHistory_Date",
                 table: "AttachHistories");
+
+            migrationBuilder.DropTable(
+                name: "AttachHistories");
         }
     }
 }

@@ -10,6 +10,36 @@ namespace QuaneTia.Migrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
+            // No earlier migration creates Surcharges: create it in the shape Down restores.
+            migrationBuilder.CreateTable(
+                name: "Surcharges",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "int", nullable: false)
+                        .Annotation("SqlServer:Identity", "1, 1"),
+                    Contaractcontract_id = table.Column<int>(type: "int", nullable: false),
+                    contract_id = table.Column<int>(type: "int", nullable: false),
+                    enddate = table.Column<DateTime>(type: "datetime2", nullable: false),
+                    name = table.Column<string>(type: "nvarchar(max)", nullable: false),
+                    price = table.Column<float>(type: "real", nullable: false),
+                    startdate = table.Column<DateTime>(type: "datetime2", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_Surcharges", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_Surcharges_Contracts_Contaractcontract_id",
+                        column: x => x.Contaractcontract_id,
+                        principalTable: "Contracts",
+                        principalColumn: "contract_id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateIndex(
+                name: "IX_Surcharges_Contaractcontract_id",
+                table: "Surcharges",
+                column: "Contaractcontract_id");
+
             // The constraint and then its index must go before the column, because SQL Server will
             // not drop a column that either still references.
             migrationBuilder.DropForeignKey(
@@ -74,6 +104,9 @@ namespace QuaneTia.Migrations
                 principalTable: "Contracts",
                 principalColumn: "contract_id",
                 onDelete: ReferentialAction.Cascade);
+
+            migrationBuilder.DropTable(
+                name: "Surcharges");
         }
     }
 }

@@ -36,11 +36,29 @@ namespace QuaneTia.Migrations
                     // STOP_END are not rejected.
                     table.PrimaryKey("PK_StopLists", x => x.Id);
                 });
+
+            // The saved login (Email, PwdHash) goes to UserData, which no earlier migration creates.
+            migrationBuilder.CreateTable(
+                name: "UserData",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "int", nullable: false)
+                        .Annotation("SqlServer:Identity", "1, 1"),
+                    Email = table.Column<string>(type: "nvarchar(max)", nullable: false),
+                    PwdHash = table.Column<string>(type: "nvarchar(max)", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_UserData", x => x.Id);
+                });
         }
 
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
+            migrationBuilder.DropTable(
+                name: "UserData");
+
             // No table references StopLists, so it drops alone, losing all stored stop-sale rows.
             migrationBuilder.DropTable(
                 name: "StopLists");
