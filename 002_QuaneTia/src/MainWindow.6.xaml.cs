@@ -477,7 +477,7 @@ namespace QuaneTia
             {
                 if (_appSettings.PartnerName == "MASTER")
                 {
-                    var r = await h.GetMasterPartnerRoomsAsync();
+                    var r = await h.GetMasterRoomsAsync();
                     if(r!=null) 
                     { 
                         partnerRooms = r; 
@@ -499,7 +499,7 @@ namespace QuaneTia
                 else
                 {
 
-                    var r = await h.GetPartnerRoomsAsync();
+                    var r = await h.GetSamoRoomsAsync();
                     if (r != null)
                     {
                         partnerRooms = r;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Windows;
 using System.Linq;
-using static QuaneTia.MainWindow;
 using QuaneTia.Models;
 
 namespace QuaneTia

@@ -83,6 +83,18 @@ namespace QuaneTia
         }
 
         /// <summary>
+        /// The spos row of the contract's offer, linked to the sale type mapped to its SPO kind.
+        /// </summary>
+        public async Task<int> GetSamoCurrentSpoAsync(ContractEx contract, List<spoType> spotypes, SSettings settings)
+        {
+            var spos = await InsertSpo(settings, contract);
+            var sptype = spotypes.FirstOrDefault(x => x.Name == contract.spoExs.SPO_KIND);
+            if (spos > 0 && sptype != null && sptype.partnerh_id > 0)
+                CheckSamoSpos(spos, sptype.partnerh_id);
+            return spos;
+        }
+
+        /// <summary>
         /// Returns the inc of the spos row matching this partner, booking start and comment,
         /// inserting one if none matches. Any failure returns 0.
         /// </summary>

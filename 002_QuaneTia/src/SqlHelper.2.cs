@@ -269,6 +269,66 @@ namespace QuaneTia
             return new List<RoomCategoryEx>();
         }
 
+        public async Task<List<HotelEx>> GetPartnerHotelsAsync()
+        {
+            if (_connection.State != ConnectionState.Open)
+            {
+                await _connection.OpenAsync();
+            }
+            // Hotels of the partner GetJaldalixId finds; AddSamoHotel writes that partner into [hotel].[partner].
+            SqlCommand selectCommand = new SqlCommand("Select [inc],[name],[lname] from [hotel] where [partner] =" +
+                " (Select TOP 1 [inc] from [partner] where [lname] = @lname) Order By [name] Asc;", _connection);
+            selectCommand.Parameters.AddWithValue("@lname", "JALDALIX TOUR");
+            SqlDataAdapter adapter = new SqlDataAdapter(selectCommand);
+            DataTable dataTable = new DataTable();
+            adapter.Fill(dataTable);
+            if (dataTable.Rows.Count > 0)
+            {
+                List<HotelEx> hotels = new List<HotelEx>();
+                for (int i = 0; i < dataTable.Rows.Count; i++)
+                {
+                    DataRow row = dataTable.Rows[i];
+                    hotels.Add(new()
+                    {
+                        hotelname = row["name"].ToString().IsNullOrEmpty() ? row["lname"].ToString() : row["name"].ToString(),
+                        partner_id = int.Parse(row["inc"].ToString())
+                    });
+                }
+                return hotels;
+            }
+            return new List<HotelEx>();
+        }
+
+        public async Task<List<RoomCategoryEx>> GetTypicalRoomsAsync(int hotel)
+        {
+            if (_connection.State != ConnectionState.Open)
+            {
+                await _connection.OpenAsync();
+            }
+            // The rooms the hotel has prices for in [hotelpr].
+            SqlCommand selectCommand = new SqlCommand("Select distinct r.[inc], r.[name], r.[lname] from [room] r" +
+                " inner join [hotelpr] p on p.[room] = r.[inc] where p.[hotel] = @hotel Order By r.[name] Asc;", _connection);
+            selectCommand.Parameters.AddWithValue("@hotel", hotel);
+            SqlDataAdapter adapter = new SqlDataAdapter(selectCommand);
+            DataTable dataTable = new DataTable();
+            adapter.Fill(dataTable);
+            if (dataTable.Rows.Count > 0)
+            {
+                List<RoomCategoryEx> rooms = new List<RoomCategoryEx>();
+                for (int i = 0; i < dataTable.Rows.Count; i++)
+                {
+                    DataRow row = dataTable.Rows[i];
+                    rooms.Add(new()
+                    {
+                        roomcategoryname = row["name"].ToString().IsNullOrEmpty() ? row["lname"].ToString() : row["name"].ToString(),
+                        partner_id = int.Parse(row["inc"].ToString())
+                    });
+                }
+                return rooms;
+            }
+            return new List<RoomCategoryEx>();
+        }
+
         public List<string> SendSamoCosts(List<tbl_samoprice> prs)
         {
             List<string> errors = new List<string>();

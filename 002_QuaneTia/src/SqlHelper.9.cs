@@ -84,6 +84,64 @@ namespace QuaneTia
            return new List<RoomCategoryEx>();
         }
         /// <summary>
+        /// Hotels the partner has hotel prices for in tbl_Costs (CS_CODE = HD_KEY).
+        /// </summary>
+        public async Task<List<HotelEx>> GetMasterPartnerHotelsAsync(int partner)
+        {
+            SqlCommand selectCmd = new SqlCommand("Select distinct hd.[HD_KEY], hd.[HD_NAME], hd.[HD_NAMELAT] from [dbo].[HotelDictionary] hd" +
+                " inner join [dbo].[tbl_Costs] cs on cs.[CS_CODE] = hd.[HD_KEY] Where cs.[CS_SVKEY] = @svkey and cs.[CS_PRKEY] = @partner" +
+                " Order By hd.[HD_NAME] Asc;", _connection);
+            selectCmd.Parameters.AddWithValue("@svkey", 3);
+            selectCmd.Parameters.AddWithValue("@partner", partner);
+            SqlDataAdapter da = new SqlDataAdapter(selectCmd);
+            DataTable dt = new DataTable();
+            da.Fill(dt);
+            if (dt.Rows.Count > 0)
+            {
+                List<HotelEx> Result = new();
+                for (int i = 0; i < dt.Rows.Count; i++)
+                {
+                    var dr = dt.Rows[i];
+                    Result.Add(new HotelEx()
+                    {
+                        hotelname = string.IsNullOrEmpty(dr["HD_NAME"].ToString()) ? dr["HD_NAMELAT"].ToString() : dr["HD_NAME"].ToString(),
+                        partner_id = int.Parse(dr["HD_KEY"].ToString())
+                    });
+                }
+                return Result;
+            }
+            return new List<HotelEx>();
+        }
+        /// <summary>
+        /// Room categories priced for the hotel: tbl_Costs CS_SUBCODE1 = HotelRooms HR_KEY, HR_RCKEY = RC_KEY.
+        /// </summary>
+        public async Task<List<RoomCategoryEx>> GetMasterTypicalRoomsAsync(int hotel)
+        {
+            SqlCommand selectCmd = new SqlCommand("Select distinct rc.[RC_KEY], rc.[RC_NAME] from [dbo].[tbl_Costs] cs" +
+                " inner join [dbo].[HotelRooms] hr on hr.[HR_KEY] = cs.[CS_SUBCODE1] inner join [dbo].[RoomsCategory] rc on rc.[RC_KEY] = hr.[HR_RCKEY]" +
+                " Where cs.[CS_SVKEY] = @svkey and cs.[CS_CODE] = @hotel Order By rc.[RC_NAME] Asc;", _connection);
+            selectCmd.Parameters.AddWithValue("@svkey", 3);
+            selectCmd.Parameters.AddWithValue("@hotel", hotel);
+            SqlDataAdapter da = new SqlDataAdapter(selectCmd);
+            DataTable dt = new DataTable();
+            da.Fill(dt);
+            if (dt.Rows.Count > 0)
+            {
+                List<RoomCategoryEx> Result = new();
+                for (int i = 0; i < dt.Rows.Count; i++)
+                {
+                    var dr = dt.Rows[i];
+                    Result.Add(new RoomCategoryEx()
+                    {
+                        roomcategoryname = dr["RC_NAME"].ToString(),
+                        partner_id = int.Parse(dr["RC_KEY"].ToString())
+                    });
+                }
+                return Result;
+            }
+            return new List<RoomCategoryEx>();
+        }
+        /// <summary>
         /// Returns rooms ordered by key as "Name (Code)", with the key in partnerh_id rather than
         /// partner_id.
         /// </summary>
@@ -362,7 +420,7 @@ namespace QuaneTia
         {
             SqlCommand selectCmd = new SqlCommand("Select TOP 1 * from [dbo].[Rooms] Where [RM_CODE] = @RM_CODE;", _connection);
             // A null room type is searched as an empty code.
-            selectCmd.Parameters.AddWithValue("@RM_CODE", rtype.GetRoomType() ?? string.Empty);
+            selectCmd.Parameters.AddWithValue("@RM_CODE", rtype.roomcategoryname ?? string.Empty);
             SqlDataAdapter da = new SqlDataAdapter(selectCmd);
             DataTable dt = new DataTable();
             da.Fill(dt);
@@ -390,19 +448,19 @@ namespace QuaneTia
                 "(@RM_KEY, @RM_CODE, @RM_NAME, @RM_QUOTA, @RM_HCKEY, @RM_TYPE, @RM_SINGLE, @RM_MEMO, @RM_EXTRABED, @RM_VIEWTOUR, @RM_STOP, @RM_UPDATEDATE, @RM_NAMELAT, @RM_NameLatPrint, @RM_AntiRelease)";
             using var cmd = new SqlCommand(query, _connection);
             cmd.Parameters.AddWithValue("@RM_KEY", maxRoomId + 1);
-            cmd.Parameters.AddWithValue("@RM_CODE", rtype.GetRoomType());
-            cmd.Parameters.AddWithValue("@RM_NAME", rtype.GetRoomType());
+            cmd.Parameters.AddWithValue("@RM_CODE", rtype.roomcategoryname);
+            cmd.Parameters.AddWithValue("@RM_NAME", rtype.roomcategoryname);
             cmd.Parameters.AddWithValue("@RM_QUOTA", 0);
             cmd.Parameters.AddWithValue("@RM_HCKEY", 0);
             cmd.Parameters.AddWithValue("@RM_TYPE", 0);
             cmd.Parameters.AddWithValue("@RM_SINGLE", 0);
-            cmd.Parameters.AddWithValue("@RM_MEMO", rtype.GetRoomType());
+            cmd.Parameters.AddWithValue("@RM_MEMO", rtype.roomcategoryname);
             cmd.Parameters.AddWithValue("@RM_EXTRABED", 0);
             cmd.Parameters.AddWithValue("@RM_VIEWTOUR", 1);
             cmd.Parameters.AddWithValue("@RM_STOP", 0);
             cmd.Parameters.AddWithValue("@RM_UPDATEDATE", DateTime.Now);
-            cmd.Parameters.AddWithValue("@RM_NAMELAT", rtype.GetRoomType());
-            cmd.Parameters.AddWithValue("@RM_NameLatPrint", rtype.GetRoomType());
+            cmd.Parameters.AddWithValue("@RM_NAMELAT", rtype.roomcategoryname);
+            cmd.Parameters.AddWithValue("@RM_NameLatPrint", rtype.roomcategoryname);
             cmd.Parameters.AddWithValue("@RM_AntiRelease", 0);
             cmd.ExecuteNonQuery();
 
@@ -423,7 +481,7 @@ namespace QuaneTia
         {
 
             SqlCommand selectCmd = new SqlCommand("Select TOP 1 * from [dbo].[Rooms] Where [RM_CODE] = @RM_CODE;", _connection);
-            selectCmd.Parameters.AddWithValue("@RM_CODE", contract.GetRoomType() ?? string.Empty);
+            selectCmd.Parameters.AddWithValue("@RM_CODE", contract.GetRoomType().roomcategoryname ?? string.Empty);
             SqlDataAdapter da = new SqlDataAdapter(selectCmd);
             DataTable dt = new DataTable();
             da.Fill(dt);
@@ -448,19 +506,19 @@ namespace QuaneTia
                 "(@RM_KEY, @RM_CODE, @RM_NAME, @RM_QUOTA, @RM_HCKEY, @RM_TYPE, @RM_SINGLE, @RM_MEMO, @RM_EXTRABED, @RM_VIEWTOUR, @RM_STOP, @RM_UPDATEDATE, @RM_NAMELAT, @RM_NameLatPrint, @RM_AntiRelease)";
             using var cmd = new SqlCommand(query, _connection);
             cmd.Parameters.AddWithValue("@RM_KEY", maxRoomId + 1);
-            cmd.Parameters.AddWithValue("@RM_CODE", contract.GetRoomType());
-            cmd.Parameters.AddWithValue("@RM_NAME", contract.GetRoomType());
+            cmd.Parameters.AddWithValue("@RM_CODE", contract.GetRoomType().roomcategoryname);
+            cmd.Parameters.AddWithValue("@RM_NAME", contract.GetRoomType().roomcategoryname);
             cmd.Parameters.AddWithValue("@RM_QUOTA", 0);
             cmd.Parameters.AddWithValue("@RM_HCKEY", 0);
             cmd.Parameters.AddWithValue("@RM_TYPE", 0);
             cmd.Parameters.AddWithValue("@RM_SINGLE", 0);
-            cmd.Parameters.AddWithValue("@RM_MEMO", contract.GetRoomType());
+            cmd.Parameters.AddWithValue("@RM_MEMO", contract.GetRoomType().roomcategoryname);
             cmd.Parameters.AddWithValue("@RM_EXTRABED", 0);
             cmd.Parameters.AddWithValue("@RM_VIEWTOUR", 1);
             cmd.Parameters.AddWithValue("@RM_STOP", 0);
             cmd.Parameters.AddWithValue("@RM_UPDATEDATE", DateTime.Now);
-            cmd.Parameters.AddWithValue("@RM_NAMELAT", contract.GetRoomType());
-            cmd.Parameters.AddWithValue("@RM_NameLatPrint", contract.GetRoomType());
+            cmd.Parameters.AddWithValue("@RM_NAMELAT", contract.GetRoomType().roomcategoryname);
+            cmd.Parameters.AddWithValue("@RM_NameLatPrint", contract.GetRoomType().roomcategoryname);
             cmd.Parameters.AddWithValue("@RM_AntiRelease", 0);
             cmd.ExecuteNonQuery();
 
