@@ -184,6 +184,132 @@ namespace QuaneTia
 
         #region CostService        
 
+        public async Task<int?> AddMasterCostOfferAsync(Models.CostOffer offer, Models.ContractEx contract, int HR_KEY, int hotelId, int min, int max)
+        {
+            //Double check
+
+            int? rcost = 0;
+
+            // The lookup filters on the HR_KEY, hotelId and offer.regime arguments, while both
+            // inserts write offer.CO_HRKEY, offer.CO_PartnerKey and offer.CO_REGIME. A later call finds
+            // the row only when the caller sets these pairs to the same values.
+            using (SqlCommand subcmd = new SqlCommand("Select [CO_KEY] from [dbo].[tbl_CostOffers]" +
+                " Where [CO_HRKEY] = @HR_KEY and [CO_PRKEY] = @hotelId and [CO_REGIME] = @regime and [CO_MAXAGE] = @max and [CO_MINAGE] = @min and [CO_CHECKIN] = @checkin and [CO_CHECKOUT] = @checkout and [CO_RATE] = 1 and [CO_SUBCODE1] = @cntrkey and [CO_RPRICE3] IS NOT NULL;", _connection))
+            {
+                subcmd.Parameters.AddWithValue("@HR_KEY", HR_KEY);
+                subcmd.Parameters.AddWithValue("@hotelId", hotelId);
+                subcmd.Parameters.AddWithValue("@regime", offer.regime);
+                subcmd.Parameters.AddWithValue("@max", max);
+                subcmd.Parameters.AddWithValue("@min", min);
+                // Dates are sent as dd.MM.yyyy text, not as DateTime. The server converts them, so
+                // it must read them day-first for the comparison with the stored dates to hold.
+                subcmd.Parameters.AddWithValue("@checkin", offer.date.ToString("dd.MM.yyyy"));
+                subcmd.Parameters.AddWithValue("@checkout", offer.dateend.ToString("dd.MM.yyyy"));
+                subcmd.Parameters.AddWithValue("@cntrkey", contract.contract_id);
+
+                // ExecuteScalar returns null when no offer matches, and Convert.ToInt32(null)
+                // gives 0, so "no match" and "key 0" both lead to the else branch. If several rows
+                // match, the first key returned is used.
+                rcost = Convert.ToInt32(subcmd.ExecuteScalar());
+            }
+
+            // A match does not stop the write. A new offer row is still inserted, and the existing
+            // offer's key is returned rather than the key of the row just added.
+            if (rcost != null && rcost > 0)
+            {
+                int cstOff = (int) rcost;
+
+                using (SqlCommand cmd = new SqlCommand("INSERT INTO [dbo].[tbl_CostOffers]([CO_CNKEY], [CO_SVKEY], [CO_CODE], [CO_SUBCODE1], [CO_SUBCODE2], [CO_PRKEY], [CO_HRKEY], [CO_DATE], [CO_DATEEND], [CO_NMF],  [CO_NETTO], [CO_GLOBALNETTO], [CO_BRUTTO], [CO_GLOBALBRUTTO], [CO_DAILY], [CO_LONG],  [CO_ALL], [CO_PRICE],  [CO_EXCURSIONPROG], [CO_EXCURSIONCOMISS], [CO_STATUS], [CO_SPOPREQUEST], [CO_ALLOWINVOICE], [CO_MINAGE], [CO_MAXAGE], [CO_ONREQUEST], [CO_PAYMENTORDER], [CO_RELEASE], [CO_ISOUTDATED], [CO_ISCHANGED], [CO_DISCOUNT], [CO_REGIME], [CO_RPRICE3]) VALUES(@CO_CNKEY, @CO_SVKEY, @CO_CODE, @CO_SUBCODE1, @CO_SUBCODE2, @CO_PRKEY, @CO_HRKEY, @CO_DATE, @CO_DATEEND, @CO_NMF, @CO_NETTO, @CO_GLOBALNETTO, @CO_BRUTTO, @CO_GLOBALBRUTTO, @CO_DAILY, @CO_LONG, @CO_ALL, @CO_PRICE, @CO_EXCURSIONPROG, @CO_EXCURSIONCOMISS, @CO_STATUS, @CO_SPOPREQUEST, @CO_ALLOWINVOICE, @CO_MINAGE, @CO_MAXAGE, @CO_ONREQUEST, @CO_PAYMENTORDER, @CO_RELEASE, @CO_ISOUTDATED, @CO_ISCHANGED, @CO_DISCOUNT, @CO_REGIME, @CO_RPRICE3)", _connection))
+                {
+                    cmd.Parameters.AddWithValue("@CO_CNKEY", offer.CO_CNKEY);
+                    cmd.Parameters.AddWithValue("@CO_SVKEY", offer.CO_SVKey);
+                    cmd.Parameters.AddWithValue("@CO_CODE", offer.CO_Code);
+                    cmd.Parameters.AddWithValue("@CO_SUBCODE1", contract.contract_id);
+                    cmd.Parameters.AddWithValue("@CO_SUBCODE2", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_PRKEY", offer.CO_PartnerKey);
+                    cmd.Parameters.AddWithValue("@CO_HRKEY", offer.CO_HRKEY);
+                    cmd.Parameters.AddWithValue("@CO_DATE", offer.date.ToString("dd.MM.yyyy"));
+                    cmd.Parameters.AddWithValue("@CO_DATEEND", offer.dateend.ToString("dd.MM.yyyy")); //End DateTime
+                    cmd.Parameters.AddWithValue("@CO_NMF", offer.NMF);
+                    cmd.Parameters.AddWithValue("@CO_NETTO", offer.RPRICE3);
+                    cmd.Parameters.AddWithValue("@CO_GLOBALNETTO", offer.RPRICE3);
+                    cmd.Parameters.AddWithValue("@CO_BRUTTO", offer.BRUTTO);
+                    cmd.Parameters.AddWithValue("@CO_GLOBALBRUTTO", offer.GLOBALBRUTTO);
+                    cmd.Parameters.AddWithValue("@CO_DAILY", offer.DAILY); //Optional
+                    cmd.Parameters.AddWithValue("@CO_LONG", offer.LONG); //Nights
+                    cmd.Parameters.AddWithValue("@CO_ALL", offer.ALL); //Nights
+                    cmd.Parameters.AddWithValue("@CO_PRICE", "$");
+                    cmd.Parameters.AddWithValue("@CO_EXCURSIONPROG", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_EXCURSIONCOMISS", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_STATUS", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_SPOPREQUEST", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_ALLOWINVOICE", true);
+                    cmd.Parameters.AddWithValue("@CO_MINAGE", min);
+                    cmd.Parameters.AddWithValue("@CO_MAXAGE", max);
+                    cmd.Parameters.AddWithValue("@CO_ONREQUEST", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_PAYMENTORDER", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_RELEASE", true);
+                    cmd.Parameters.AddWithValue("@CO_ISOUTDATED", true);
+                    cmd.Parameters.AddWithValue("@CO_ISCHANGED", true);
+                    cmd.Parameters.AddWithValue("@CO_DISCOUNT", 1);
+                    cmd.Parameters.AddWithValue("@CO_REGIME", offer.CO_REGIME); //Оплата                    
+                    cmd.Parameters.AddWithValue("@CO_RPRICE3", offer.RPRICE3);
+
+                    // If the insert reports no affected rows, control falls through and the method
+                    // returns null.
+                    if (cmd.ExecuteNonQuery() > 0)
+                    {
+                        return cstOff;
+                    }
+                }
+            }
+            else
+            {
+                using (SqlCommand cmd = new SqlCommand("INSERT INTO [dbo].[tbl_CostOffers]([CO_CNKEY], [CO_SVKEY], [CO_CODE], [CO_SUBCODE1], [CO_SUBCODE2], [CO_PRKEY], [CO_HRKEY], [CO_DATE], [CO_DATEEND], [CO_NMF],  [CO_NETTO], [CO_GLOBALNETTO], [CO_BRUTTO], [CO_GLOBALBRUTTO], [CO_DAILY], [CO_LONG],  [CO_ALL], [CO_PRICE],  [CO_EXCURSIONPROG], [CO_EXCURSIONCOMISS], [CO_STATUS], [CO_SPOPREQUEST], [CO_ALLOWINVOICE], [CO_MINAGE], [CO_MAXAGE], [CO_ONREQUEST], [CO_PAYMENTORDER], [CO_RELEASE], [CO_ISOUTDATED], [CO_ISCHANGED], [CO_DISCOUNT], [CO_REGIME], [CO_RPRICE3]) VALUES(@CO_CNKEY, @CO_SVKEY, @CO_CODE, @CO_SUBCODE1, @CO_SUBCODE2, @CO_PRKEY, @CO_HRKEY, @CO_DATE, @CO_DATEEND, @CO_NMF, @CO_NETTO, @CO_GLOBALNETTO, @CO_BRUTTO, @CO_GLOBALBRUTTO, @CO_DAILY, @CO_LONG, @CO_ALL, @CO_PRICE, @CO_EXCURSIONPROG, @CO_EXCURSIONCOMISS, @CO_STATUS, @CO_SPOPREQUEST, @CO_ALLOWINVOICE, @CO_MINAGE, @CO_MAXAGE, @CO_ONREQUEST, @CO_PAYMENTORDER, @CO_RELEASE, @CO_ISOUTDATED, @CO_ISCHANGED, @CO_DISCOUNT, @CO_REGIME, @CO_RPRICE3); SELECT SCOPE_IDENTITY();", _connection))
+                {
+                    cmd.Parameters.AddWithValue("@CO_CNKEY", offer.CO_CNKEY);
+                    cmd.Parameters.AddWithValue("@CO_SVKEY", offer.CO_SVKey);
+                    cmd.Parameters.AddWithValue("@CO_CODE", offer.CO_Code);
+                    cmd.Parameters.AddWithValue("@CO_SUBCODE1", contract.contract_id);
+                    cmd.Parameters.AddWithValue("@CO_SUBCODE2", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_PRKEY", offer.CO_PartnerKey);
+                    cmd.Parameters.AddWithValue("@CO_HRKEY", offer.CO_HRKEY);
+                    cmd.Parameters.AddWithValue("@CO_DATE", offer.date.ToString("dd.MM.yyyy"));
+                    cmd.Parameters.AddWithValue("@CO_DATEEND", offer.dateend.ToString("dd.MM.yyyy")); //End DateTime
+                    cmd.Parameters.AddWithValue("@CO_NMF", offer.NMF);
+                    cmd.Parameters.AddWithValue("@CO_NETTO", offer.RPRICE3);
+                    cmd.Parameters.AddWithValue("@CO_GLOBALNETTO", offer.RPRICE3);
+                    cmd.Parameters.AddWithValue("@CO_BRUTTO", offer.BRUTTO);
+                    cmd.Parameters.AddWithValue("@CO_GLOBALBRUTTO", offer.GLOBALBRUTTO);
+                    cmd.Parameters.AddWithValue("@CO_DAILY", offer.DAILY); //Optional
+                    cmd.Parameters.AddWithValue("@CO_LONG", offer.LONG); //Nights
+                    cmd.Parameters.AddWithValue("@CO_ALL", offer.ALL); //Nights
+                    cmd.Parameters.AddWithValue("@CO_PRICE", "$");
+                    cmd.Parameters.AddWithValue("@CO_EXCURSIONPROG", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_EXCURSIONCOMISS", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_STATUS", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_SPOPREQUEST", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_ALLOWINVOICE", true);
+                    cmd.Parameters.AddWithValue("@CO_MINAGE", min);
+                    cmd.Parameters.AddWithValue("@CO_MAXAGE", max);
+                    cmd.Parameters.AddWithValue("@CO_ONREQUEST", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_PAYMENTORDER", DBNull.Value);
+                    cmd.Parameters.AddWithValue("@CO_RELEASE", true);
+                    cmd.Parameters.AddWithValue("@CO_ISOUTDATED", true);
+                    cmd.Parameters.AddWithValue("@CO_ISCHANGED", true);
+                    cmd.Parameters.AddWithValue("@CO_DISCOUNT", 1);
+                    cmd.Parameters.AddWithValue("@CO_REGIME", offer.CO_REGIME); //Оплата                    
+                    cmd.Parameters.AddWithValue("@CO_RPRICE3", offer.RPRICE3);
+
+                    // This is the new CO_KEY. SCOPE_IDENTITY yields a decimal, which is narrowed
+                    // to int here.
+                    return Convert.ToInt32(cmd.ExecuteScalar());
+                }
+            }
+
+            return null;
+        }
+
         public bool SendMasterCosts(List<Models.tbl_cost> tbl)
         {
             try

@@ -226,6 +226,20 @@ namespace QuaneTia.Models
         public string CO_Name { get; set; }
         public string CO_Rate { get; set; }
         public List<CostOfferService> CostServices { get; set; } = new();
+        // Fields of the older [tbl_CostOffers] layout that SqlHelper.AddMasterCostOfferAsync writes.
+        public int CO_CNKEY { get; set; }
+        public int CO_HRKEY { get; set; }
+        public int regime { get; set; }
+        public int CO_REGIME { get; set; }
+        public DateTime date { get; set; }
+        public DateTime dateend { get; set; }
+        public int NMF { get; set; }
+        public float RPRICE3 { get; set; }
+        public float BRUTTO { get; set; }
+        public float GLOBALBRUTTO { get; set; }
+        public short DAILY { get; set; }
+        public short LONG { get; set; }
+        public short ALL { get; set; }
 
     }
 
