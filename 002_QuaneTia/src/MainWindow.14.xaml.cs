@@ -17,6 +17,9 @@ namespace QuaneTia
     {
         private sealed partial class BonusLoopState
         {
+            public int Index;
+            public BonusNightsContext ProgressState;
+
             /// <summary>
             /// Builds one bonus-night price row for the band at Index, dated by the room contract's
             /// own season. Only the bands and dates here differ from the schedule variant below,
@@ -379,6 +382,57 @@ namespace QuaneTia
                     CS_CREATOR = 0
                 };
             }
+        }
+
+        // The scopes the mappers above read, one per level of the upload loop in
+        // worker_LoadContracts, each holding the level above it.
+        private sealed class PairScope
+        {
+            public MainWindow Window;
+            public Pair Pair;
+        }
+
+        private sealed class HotelScope
+        {
+            public PairScope PairScope;
+        }
+
+        private sealed class SamoOfferScope
+        {
+            public HotelScope Hotel;
+            public KeyValuePair<string, List<Contract>> offer;
+            public int sposid;
+            public int spotype;
+        }
+
+        private sealed class ContractDayScope
+        {
+            public SamoOfferScope SamoOffer;
+            public Contract c;
+        }
+
+        private sealed class RoomContractScope
+        {
+            public ContractDayScope ContractDay;
+        }
+
+        private sealed class RoomSearchState
+        {
+            public RoomContractScope RoomContractScope;
+            /// <summary>
+            /// Placement text and its SAMO htplace.
+            /// </summary>
+            public List<(string, int)> hashPlaces;
+            public RoomCategoryEx samoroomtype;
+        }
+
+        private sealed class BonusNightsContext
+        {
+            public RoomSearchState RoomSearch;
+            /// <summary>
+            /// Bonus nights (Keys) and the paid nights that earn them (Values).
+            /// </summary>
+            public Dictionary<int, int> pd;
         }
     }
 }
