@@ -198,7 +198,7 @@ namespace QuaneTia
             {
             }
         }
-        void worker_CheckChanged(object sender, ProgressChangedEventArgs e)
+        void worker_LoadContractsChanged(object sender, ProgressChangedEventArgs e)
         {
             MessageInfo m = (MessageInfo)e.UserState;
             if (m.showWaiting)
@@ -225,6 +225,30 @@ namespace QuaneTia
             else
             {
                 loadinfo.Items.Insert(0, new ListBoxItem() { Content = m.message });
+            }
+        }
+        /// <summary>
+        /// Puts back what Start_Click changed and, while automatic updating is on, starts the next
+        /// run after UpDelay.
+        /// </summary>
+        async void worker_LoadContractsCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            Stop.Visibility = Visibility.Hidden;
+            Start.IsEnabled = true;
+            // RunAutoUpdate keeps Start hidden while automatic updating is on.
+            Start.Visibility = AutoUpdateData ? Visibility.Collapsed : Visibility.Visible;
+            if (_appSettings.PartnerName != "MASTER")
+            {
+                ToAutoUploading.Visibility = Visibility.Visible;
+            }
+            infownd.Hide();
+            if (AutoUpdateData)
+            {
+                await Task.Delay(UpDelay);
+                if (AutoUpdateData && !MasterAutoLoadWorker.IsBusy)
+                {
+                    MasterAutoLoadWorker.RunWorkerAsync();
+                }
             }
         }
 
