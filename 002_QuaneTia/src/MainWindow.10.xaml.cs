@@ -8,7 +8,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
+using QuaneTia.Extentions;
 using QuaneTia.Models;
+using static QuaneTia.SchPair;
 using Microsoft.EntityFrameworkCore;
 using Xceed.Wpf.Toolkit;
 using Newtonsoft.Json;
@@ -144,6 +146,8 @@ namespace QuaneTia
                             // Progress is reported before the hotel is processed, so the bar
                             // reaches 100 when the last hotel starts.
                             step += 1;
+                            // The hotel and this window as the row mappers read them.
+                            var hotelScope = new HotelScope { PairScope = new PairScope { Window = this, Pair = h } };
 
 
                             (sender as BackgroundWorker).ReportProgress(0, new MessageInfo()
@@ -258,8 +262,9 @@ namespace QuaneTia
                                         {
                                             var costs = new List<tbl_cost>();
 
-                                            // Room types come from the offer, so a missing
-                                            // RoomType fails the whole offer.
+                                            // Rows are built by ContractOfferContext. A price with no
+                                            // matching meal plan fails the whole offer.
+                                            var offerContext = new ContractOfferContext { offer = offer, Service = hotelScope };
                                             foreach (var roomcontract in offer.RoomContracts)
                                             {
                                                 // Keeps prices whose total adults (adult +
@@ -270,49 +275,15 @@ namespace QuaneTia
                                                 var prices = roomcontract.Prices.Where(x => x.adult + x.adult_exb <= _appSettings.adult
                                                     && x.child + x.child_exb + x.child_abf <= _appSettings.child).ToList();
 
-                                                // pansion_kinds gathers every distinct pansion among
-                                                // the filtered prices with the same placement and
-                                                // date range. Each such row carries the same list.
-                                                // HR_DOP is 1 exactly when H_PLACEMENT_ID is 1.
-                                                costs.AddRange(prices.Select(price => new tbl_cost
-                                                {
-                                                    CS_DEPARTCODE = offer.DepartureCode,
-                                                    CS_VARIANT = 0,
-                                                    CS_DATEBEG = price.date_from,
-                                                    CS_DATEEND = price.date_to,
-                                                    CS_NIGHTS = price.night,
-                                                    CS_WEEKEND = 0,
-                                                    CS_CODE = offer.contract_id,
-                                                    contract_id = offer.contract_id,
-                                                    partner_id = offer.partner_id.GetValueOrDefault(),
-                                                    hotel_id = h.key,
-                                                    room_id = roomcontract.RoomCategory.rc_id,
-                                                    place_id = price.H_PLACEMENT_ID,
-                                                    pansion_kinds = prices.Where(x => x.H_PLACEMENT_ID == price.H_PLACEMENT_ID
-                                                        && x.date_from == price.date_from && x.date_to == price.date_to)
-                                                        .Select(x => x.Pansion).Distinct().ToList(),
-                                                    CS_COST = price.Value,
-                                                    CS_SUBCODE1 = price.adult,
-                                                    CS_SUBCODE2 = price.adult_exb,
-                                                    CS_SUBCODE5 = price.child,
-                                                    CS_SUBCODE3 = price.child_abf,
-                                                    CS_SUBCODE4 = price.child_exb,
-                                                    HR_DOP = price.H_PLACEMENT_ID == 1 ? 1 : 0,
-                                                    Class = $"{offer.RoomType.PartnerClass} - {offer.RoomType.vertical_name}",
-                                                    CategoryType = offer.RoomType.PartnerRoomType,
-                                                    RoomSize = offer.RoomType.vertical_size,
-                                                    HotelRoomCode = offer.RoomType.PartnerClass,
-                                                    Name = offer.RoomType.vertical_name,
-                                                    NightsCnt = offer.contract_resedence_max,
-
-                                                }));
+                                                costs.AddRange(prices.Select(offerContext.CreateCostRecord));
                                             }
 
 
 
 
-                                            // Only rows with at least one adult and a CS_SUBCODE2
-                                            // value are sent. The call runs once per offer, even
+                                            // Only rows with a hotel-room key (GetSubCode1 gives 0
+                                            // when none is found or added) and a CS_SUBCODE2 value
+                                            // are sent. The call runs once per offer, even
                                             // when the list is empty.
                                             SQLHelper.SendMasterCostsOptimized(costs.Where(x => x.CS_SUBCODE1 > 0 && x.CS_SUBCODE2 is not null).ToList());
 
@@ -384,12 +355,14 @@ namespace QuaneTia
                                         {
                                             throw new Exception("Тип СПО неверный.");
                                         }
+                                        var samoOffer = new SamoOfferScope { Hotel = hotelScope, offer = offer, sposid = sposid, spotype = spotype };
                                         var costs = new List<tbl_samoprice>();
                                         var countPrices = 0;
                                         // Rows are built from the contracts UpdateContractsDays
                                         // returns, not directly from the group.
                                         foreach (var c in UpdateContractsDays(offer.Value))
                                         {
+                                            var contractDay = new ContractDayScope { SamoOffer = samoOffer, c = c };
                                             foreach (var roomcontract in c.RoomContracts)
                                             {
                                                 // This query runs once per room contract, for the
@@ -398,13 +371,12 @@ namespace QuaneTia
 
                                                 if (samoroomtype is not null)
                                                 {
-                                                    // A null partner_id also passes this check, because
-                                                    // null != 0. Such rows get room 0 and are filtered
-                                                    // out before sending. Unmapped categories can still
+                                                    // Categories without a partner room (null or 0) give
+                                                    // no rows. Unmapped categories can still
                                                     // reach this point because a contract found through
                                                     // one mapped category may cover other categories
                                                     // too.
-                                                    if (samoroomtype.partner_id != 0)
+                                                    if (samoroomtype.partner_id > 0)
                                                     {
                                                         var prices = roomcontract.Prices.Where(x => x.adult + x.adult_exb <= _appSettings.adult
                                                     && x.child + x.child_exb + x.child_abf <= _appSettings.child).ToList();
@@ -420,9 +392,10 @@ namespace QuaneTia
                                                         var hashPlaces = GetSamoHRPlaces(prices.Select(x => x.HPlacement).Distinct().ToList(), h);
 
                                                         // Keeps only prices whose placement has a partner
-                                                        // mapping. Because of this, the hashPlaces[...]
-                                                        // lookups below cannot throw.
+                                                        // mapping. Because of this, the hashPlaces
+                                                        // lookups of the row mappers cannot throw.
                                                         prices = prices.Where(x => hashPlaces.ContainsKey(x.HPlacement)).ToList();
+                                                        var roomSearch = new RoomSearchState { RoomContractScope = new RoomContractScope { ContractDay = contractDay }, hashPlaces = hashPlaces.Select(x => (x.Key, x.Value)).ToList(), samoroomtype = samoroomtype };
 
                                                         // Bonus handling is chosen by the text of the group
                                                         // key. It applies whenever the SPO kind or booking
@@ -443,6 +416,7 @@ namespace QuaneTia
            .ToDictionary(item => Convert.ToInt32(item.Split(",", StringSplitOptions.None)[0]), item => Convert.ToInt32(item.Split(",", StringSplitOptions.None)[1]))
            .GroupBy(x => x.Value)
            .ToDictionary(x => x.Key, x => x.Min(b => b.Key));
+                                                            var bonusNights = new BonusNightsContext { RoomSearch = roomSearch, pd = nightpairs };
 
 
                                                             // Если в контракте есть наценки, то проверяем их и разбиваем на периоды контрактные
@@ -453,42 +427,13 @@ namespace QuaneTia
 
                                                                 if (!mySchPeriods.Any())
                                                                 {
-                                                                    // Each price gives one row per pair. NDAY is a+1.
-                                                                    // LDAY is the next pair's a+1, or 0 when b is 0, so
-                                                                    // the pair with b = 0 must come last or ElementAt(i
-                                                                    // + 1) runs past the end and throws. DISCOUNT is 100
-                                                                    // − b, and CNIGHTS is MINSTAYNIGHT minus the
-                                                                    // previous pair's a. With MINSTAYNIGHT 7 and the
-                                                                    // pairs above: row 1 has NDAY 1, LDAY 6, DISCOUNT 0,
-                                                                    // CNIGHTS 7; row 2 has NDAY 6, LDAY 0, DISCOUNT 100,
-                                                                    // CNIGHTS 7.
+                                                                    // Each price gives one row per pair, dated by the
+                                                                    // season: nights and minlentour are the pair's a,
+                                                                    // rnights its b, and maxlentour ends one night before
+                                                                    // the next pair's a (BonusFallbackState).
                                                                     for (int i = 0; i < nightpairs.Count(); i++)
                                                                     {
-                                                                        costs.AddRange(prices.Select(price => new tbl_samoprice
-                                                                        {
-                                                                            id = Guid.NewGuid(),
-                                                                            samoid = Guid.NewGuid(),
-                                                                            room = samoroomtype.partner_id.GetValueOrDefault(),
-                                                                            htplace = hashPlaces[price.HPlacement],
-                                                                            H_FROM = price.date_from,
-                                                                            H_TO = price.date_to,
-                                                                            H_NIGHTS = price.night,
-                                                                            H_FLAG = 0,
-                                                                            NDAY = nightpairs.ElementAt(i).Value + 1,
-                                                                            LDAY = nightpairs.ElementAt(i).Key == 0 ? 0 : nightpairs.ElementAt(i + 1).Value + 1,
-                                                                            CNIGHTS = i > 0 ? offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT - nightpairs.ElementAt(i - 1).Value : offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT,
-                                                                            BR_NIGHTS = offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT,
-                                                                            DISCOUNT = 100 - nightpairs.ElementAt(i).Key,
-                                                                            ageid = 1,
-                                                                            DOPBEDS = price.H_PLACEMENT_ID == 1 ? 1 : 0,
-                                                                            adult = price.adult,
-                                                                            exbed = price.adult_exb,
-                                                                            child = price.child,
-                                                                            ageminfr = price.child_exb,
-                                                                            agemaxfr = price.child_abf,
-                                                                            v_spo_id = sposid,
-                                                                            val_new = price.Value
-                                                                        }));
+                                                                        costs.AddRange(prices.Select(new BonusFallbackState { NightIndex = i, Request = bonusNights }.CreateContractPrice));
 
 
 
@@ -500,31 +445,7 @@ namespace QuaneTia
                                                                     {
                                                                         for (int i = 0; i < nightpairs.Count(); i++)
                                                                         {
-                                                                            costs.AddRange(prices.Select(price => new tbl_samoprice
-                                                                            {
-                                                                                id = Guid.NewGuid(),
-                                                                                samoid = Guid.NewGuid(),
-                                                                                room = samoroomtype.partner_id.GetValueOrDefault(),
-                                                                                htplace = hashPlaces[price.HPlacement],
-                                                                                H_FROM = price.date_from,
-                                                                                H_TO = price.date_to,
-                                                                                H_NIGHTS = price.night,
-                                                                                H_FLAG = 0,
-                                                                                NDAY = nightpairs.ElementAt(i).Value + 1,
-                                                                                LDAY = nightpairs.ElementAt(i).Key == 0 ? 0 : nightpairs.ElementAt(i + 1).Value + 1,
-                                                                                CNIGHTS = i > 0 ? offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT - nightpairs.ElementAt(i - 1).Value : offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT,
-                                                                                BR_NIGHTS = offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT,
-                                                                                DISCOUNT = 100 - nightpairs.ElementAt(i).Key,
-                                                                                ageid = 1,
-                                                                                DOPBEDS = price.H_PLACEMENT_ID == 1 ? 1 : 0,
-                                                                                adult = price.adult,
-                                                                                exbed = price.adult_exb,
-                                                                                child = price.child,
-                                                                                ageminfr = price.child_exb,
-                                                                                agemaxfr = price.child_abf,
-                                                                                v_spo_id = sposid,
-                                                                                val_new = price.Value
-                                                                            }));
+                                                                            costs.AddRange(prices.Select(new SchPeriodContext { Schedule = p, NightIndex = i, BonusNights = bonusNights }.CreateSchedulePrice));
                                                                         }
                                                                     }
                                                                 }
@@ -534,31 +455,7 @@ namespace QuaneTia
                                                             {
                                                                 for (int i = 0; i < nightpairs.Count(); i++)
                                                                 {
-                                                                    costs.AddRange(prices.Select(price => new tbl_samoprice
-                                                                    {
-                                                                        id = Guid.NewGuid(),
-                                                                        samoid = Guid.NewGuid(),
-                                                                        room = samoroomtype.partner_id.GetValueOrDefault(),
-                                                                        htplace = hashPlaces[price.HPlacement],
-                                                                        H_FROM = price.date_from,
-                                                                        H_TO = price.date_to,
-                                                                        H_NIGHTS = price.night,
-                                                                        H_FLAG = 0,
-                                                                        NDAY = nightpairs.ElementAt(i).Value + 1,
-                                                                        LDAY = nightpairs.ElementAt(i).Key == 0 ? 0 : nightpairs.ElementAt(i + 1).Value + 1,
-                                                                        CNIGHTS = i > 0 ? offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT - nightpairs.ElementAt(i - 1).Value : offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT,
-                                                                        BR_NIGHTS = offer.Value.FirstOrDefault().Spo.MINSTAYNIGHT,
-                                                                        DISCOUNT = 100 - nightpairs.ElementAt(i).Key,
-                                                                        ageid = 1,
-                                                                        DOPBEDS = price.H_PLACEMENT_ID == 1 ? 1 : 0,
-                                                                        adult = price.adult,
-                                                                        exbed = price.adult_exb,
-                                                                        child = price.child,
-                                                                        ageminfr = price.child_exb,
-                                                                        agemaxfr = price.child_abf,
-                                                                        v_spo_id = sposid,
-                                                                        val_new = price.Value
-                                                                    }));
+                                                                    costs.AddRange(prices.Select(new BonusLoopState { Index = i, ProgressState = bonusNights }.CreateSamoPrice));
                                                                 }
                                                             }
 
@@ -576,77 +473,23 @@ namespace QuaneTia
                                                                 // without surcharges.
                                                                 if (!mySchPeriods.Any())
                                                                 {
-                                                                    costs.AddRange(prices.Select(price => new tbl_samoprice
-                                                                    {
-                                                                        id = Guid.NewGuid(),
-                                                                        samoid = Guid.NewGuid(),
-                                                                        room = samoroomtype.partner_id.GetValueOrDefault(),
-                                                                        htplace = hashPlaces[price.HPlacement],
-                                                                        ageid = 1,
-                                                                        DOPBEDS = price.H_PLACEMENT_ID == 1 ? 1 : 0,
-                                                                        adult = price.adult,
-                                                                        exbed = price.adult_exb,
-                                                                        child = price.child,
-                                                                        ageminfr = price.child_exb,
-                                                                        agemaxfr = price.child_abf,
-                                                                        v_spo_id = sposid,
-                                                                        val_new = price.Value,
-                                                                        H_FROM = price.date_from,
-                                                                        H_TO = price.date_to,
-                                                                        H_NIGHTS = price.night,
-                                                                    }));
+                                                                    costs.AddRange(prices.Select(new OfferPriceMapper { Schedule = new SchPair { Start = roomcontract.startseason, End = roomcontract.endseason }, RoomSearch = roomSearch }.CreateOfferPrice));
 
                                                                 }
                                                                 else
                                                                 {
                                                                     foreach (var p in mySchPeriods)
                                                                     {
-                                                                        costs.AddRange(prices.Select(price => new tbl_samoprice
-                                                                        {
-                                                                            id = Guid.NewGuid(),
-                                                                            samoid = Guid.NewGuid(),
-                                                                            room = samoroomtype.partner_id.GetValueOrDefault(),
-                                                                            htplace = hashPlaces[price.HPlacement],
-                                                                            ageid = 1,
-                                                                            DOPBEDS = price.H_PLACEMENT_ID == 1 ? 1 : 0,
-                                                                            adult = price.adult,
-                                                                            exbed = price.adult_exb,
-                                                                            child = price.child,
-                                                                            ageminfr = price.child_exb,
-                                                                            agemaxfr = price.child_abf,
-                                                                            v_spo_id = sposid,
-                                                                            val_new = price.Value,
-                                                                            H_FROM = price.date_from,
-                                                                            H_TO = price.date_to,
-                                                                            H_NIGHTS = price.night,
-                                                                        }));
+                                                                        costs.AddRange(prices.Select(new OfferPriceMapper { Schedule = p, RoomSearch = roomSearch }.CreateOfferPrice));
                                                                     }
                                                                 }
                                                             }
                                                             //иначе просто записываем
                                                             else
                                                             {
-                                                                // Non-bonus rows leave NDAY, LDAY, CNIGHTS,
-                                                                // BR_NIGHTS, DISCOUNT and H_FLAG at their defaults.
-                                                                costs.AddRange(prices.Select(price => new tbl_samoprice
-                                                                {
-                                                                    id = Guid.NewGuid(),
-                                                                    samoid = Guid.NewGuid(),
-                                                                    room = samoroomtype.partner_id.GetValueOrDefault(),
-                                                                    htplace = hashPlaces[price.HPlacement],
-                                                                    ageid = 1,
-                                                                    DOPBEDS = price.H_PLACEMENT_ID == 1 ? 1 : 0,
-                                                                    adult = price.adult,
-                                                                    exbed = price.adult_exb,
-                                                                    child = price.child,
-                                                                    ageminfr = price.child_exb,
-                                                                    agemaxfr = price.child_abf,
-                                                                    v_spo_id = sposid,
-                                                                    val_new = price.Value,
-                                                                    H_FROM = price.date_from,
-                                                                    H_TO = price.date_to,
-                                                                    H_NIGHTS = price.night,
-                                                                }));
+                                                                // Non-bonus rows cover the whole season, one night
+                                                                // each, with no bonus nights.
+                                                                costs.AddRange(prices.Select(new OfferPriceMapper { Schedule = new SchPair { Start = roomcontract.startseason, End = roomcontract.endseason }, RoomSearch = roomSearch }.CreateOfferPrice));
                                                             }
                                                         }
                                                     }
@@ -735,5 +578,73 @@ namespace QuaneTia
 
         }
 
+        /// <summary>
+        /// The SAMO spos row of an offer group, found or added.
+        /// </summary>
+        private int GetSamoSpo(KeyValuePair<string, List<Contract>> offer, int hotel)
+        {
+            var sql = new SqlHelper(_connectionString);
+            try
+            {
+                return sql.GetSamoSposId(offer, _settings, hotel);
+            }
+            finally
+            {
+                sql._connection.Close();
+            }
+        }
+
+        /// <summary>
+        /// The SAMO sale type mapped to the contract's offer kind ("Ordinary" without an offer), 0
+        /// when none is mapped.
+        /// </summary>
+        private int GetSamoSpoType(Contract contract)
+        {
+            return spoTypes.FirstOrDefault(x => x.Name == (contract.Spo != null ? contract.Spo.SPO_KIND : "Ordinary"))?.partner_id ?? 0;
+        }
+
+        /// <summary>
+        /// The given placements that are mapped to a SAMO htplace, with that htplace. The placement
+        /// text already holds the hotel's child ages.
+        /// </summary>
+        private Dictionary<string, int> GetSamoHRPlaces(List<string> places, Pair hotel)
+        {
+            return Placements.Where(x => places.Contains(x.Placement) && x.partner_id > 0).ToDictionary(x => x.Placement, x => x.partner_id);
+        }
+
+        /// <summary>
+        /// The contracts of an offer group whose rows are built. Nothing in them is changed, so
+        /// rqdaysfrom and rqdaystill of their offers stay 0 and are sent as NULL.
+        /// </summary>
+        private IEnumerable<Contract> UpdateContractsDays(List<Contract> contracts)
+        {
+            return contracts;
+        }
+
+        /// <summary>
+        /// The Master HotelRooms key of a price: its room type (Rooms, found or added by code), the
+        /// mapped room category and placement and the hotel's child ages. 0 when any is missing.
+        /// </summary>
+        private int GetSubCode1(Price x, Pair hotel)
+        {
+            var sql = new SqlHelper(_connectionString);
+            try
+            {
+                // The inserts of InstRoomType need the connection open.
+                sql._connection.Open();
+                var rtype = x.GetRoomType();
+                rtype.master_id = sql.InstRoomType(rtype).Result;
+                using (var db = new AppDbContext())
+                {
+                    var room = db.RoomCategoryEx.AsNoTracking().FirstOrDefault(r => r.rc_id == x.RoomContract.RoomCategory.rc_id && r.AppSettingsId == _appSettings.id);
+                    var plc = Placements.FirstOrDefault(p => p.Placement == x.HPlacement);
+                    return sql.InstRoomType(rtype, hotel.min, hotel.max, room, plc).Result;
+                }
+            }
+            finally
+            {
+                sql._connection.Close();
+            }
+        }
     }
 }
