@@ -19,6 +19,7 @@ namespace QuaneTia
         {
             InitializeComponent();
 
+            textEmail.Text = email;
             textPwd.Password = "";
             textPwd.Visibility = Visibility.Hidden;
             ltextPwd.Visibility = Visibility.Hidden;

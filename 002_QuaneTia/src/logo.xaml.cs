@@ -577,7 +577,7 @@ namespace QuaneTia
                     System.Diagnostics.Process launcher = new System.Diagnostics.Process();
                     string dir = AppDomain.CurrentDomain.BaseDirectory;
                     launcher.StartInfo.FileName = Path.Combine(dir, "updater.exe");
-                    launcher.StartInfo.Arguments = Path.Combine(downloadpath);
+                    launcher.StartInfo.Arguments = $"\"{downloadpath}\"";
                     launcher.StartInfo.UseShellExecute = false;
                     launcher.StartInfo.CreateNoWindow = false;
                     launcher.Start();
