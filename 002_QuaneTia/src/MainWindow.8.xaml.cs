@@ -308,6 +308,29 @@ namespace QuaneTia
             samoSettings.ShowDialog();
         }
 
+        private void Settings_Click(object sender, RoutedEventArgs e)
+        {
+            using (var dbContext = new AppDbContext())
+            {
+                var settingsupd = dbContext.IlSettings.First();
+                JaldalixSettings jaldalixSettings = new JaldalixSettings();
+                jaldalixSettings.Owner = this;
+                jaldalixSettings.IsAutoUpdate.IsChecked = settingsupd.AutoUpdate;
+                if (jaldalixSettings.ShowDialog() == true)
+                {
+                    settingsupd.AutoUpdate = jaldalixSettings.AutoUpdate;
+                    dbContext.SaveChanges();
+                    IsAutoUpdate = settingsupd.AutoUpdate;
+                    updateHotels.Visibility = IsAutoUpdate ? Visibility.Collapsed : Visibility.Visible;
+                }
+            }
+        }
+
+        private void updateHotels_Click(object sender, RoutedEventArgs e)
+        {
+            UpdateAllHotels();
+        }
+
         private void RefreshCity(int c_id, int p_id)
         {
             // This marks the local city as linked and adds a partner city entry under the local
