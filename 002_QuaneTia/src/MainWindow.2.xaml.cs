@@ -509,7 +509,7 @@ namespace QuaneTia
                             else
                             {
                                 r = await response2.Content.ReadAsStringAsync();
-                                MessageBox.Show($"Ошибка: {response.StatusCode} - {r};", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
+                                MessageBox.Show($"Ошибка: {response2.StatusCode} - {r};", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
                             }
                         }
                     }
@@ -585,7 +585,7 @@ namespace QuaneTia
                                     else
                                     {
                                         r = await response2.Content.ReadAsStringAsync();
-                                        MessageBox.Show($"Ошибка: {response.StatusCode} - {r};", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
+                                        MessageBox.Show($"Ошибка: {response2.StatusCode} - {r};", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
                                     }
                                 }
                             }

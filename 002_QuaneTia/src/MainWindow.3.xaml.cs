@@ -517,7 +517,7 @@ namespace QuaneTia
                         {
                             _partner.samo_id = Convert.ToInt32(selected);
                             _settings.jaldalixId = Convert.ToInt32(selected);
-                            _context.SSettings.Update(_settings);
+                            _db.SSettings.Update(_settings);
                         }
                         
                         _db.Partners.Update(_partner);

@@ -366,7 +366,7 @@ namespace QuaneTia
                 AttachHistory ah = new AttachHistory() { Date = DateTime.Now };
                 if (hotel.partner_id == Convert.ToInt32(ph.partner_id))
                 {
-                    ah.Desc = "Отмена привязки отеля:" + hotel.hotelname + " к " + ih.hotelname;
+                    ah.Desc = "Отмена привязки отеля:" + hotel.hotelname + " к " + ph.hotelname;
                     ah.BaseId = hotel.hotel_id;
                     ah.OriginalId = Convert.ToInt32(ph.partner_id);
                     HistoryBag.Add(ah);
@@ -388,12 +388,12 @@ namespace QuaneTia
                             HistoryBag.Add(ahother);
                             hsam.partner_id = 0;
                         }
-                        ah.Desc = "Привязка отеля:" + hotel.hotelname + " к " + ih.hotelname;
-                        ah.BaseId = hotel.hotel_id;
-                        ah.OriginalId = Convert.ToInt32(ph.partner_id);
-                        HistoryBag.Add(ah);
                         _context.HotelExs.UpdateRange(otherhotels);
                     }
+                    ah.Desc = "Привязка отеля:" + hotel.hotelname + " к " + ph.hotelname;
+                    ah.BaseId = hotel.hotel_id;
+                    ah.OriginalId = Convert.ToInt32(ph.partner_id);
+                    HistoryBag.Add(ah);
                     hotel.partner_id = Convert.ToInt32(ph.partner_id);
                 }
                 // hotel comes from the in-memory CityEx tree and is not tracked after the last

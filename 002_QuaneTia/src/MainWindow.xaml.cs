@@ -50,7 +50,7 @@ public partial class MainWindow : Window
     private bool IsAutoUpdate = false;
     static volatile int count = 0;
     private List<City> Cities { get; set; } = new List<City>();
-    private ObservableCollection<RoomCategoryEx> Partnerrooms { get; set; }
+    private ObservableCollection<RoomCategoryEx> Partnerrooms { get; set; } = new ObservableCollection<RoomCategoryEx>();
     public ProgressWnd progress = new ProgressWnd();
     private int bnot = 0;
     private double pr_2 = 0;
