@@ -355,6 +355,47 @@ namespace QuaneTia
             }
 
         }
+
+        /// <summary>
+        /// Runs once the partner and the country are linked for the current settings: adds a
+        /// CityEx/HotelEx row for each local city and hotel that has none yet, loads them and shows
+        /// the next steps.
+        /// </summary>
+        private async Task LoginToPartnerDB()
+        {
+            try
+            {
+                isLogintoDB = _appSettings.PartnerName == "MASTER" ? _partner.master_id > 0 && _country.master_id > 0 : _partner.samo_id > 0 && _country.samo_id > 0;
+                if (isLogintoDB)
+                {
+                    using (AppDbContext _db = new AppDbContext())
+                    {
+                        var citiesEx = await _db.CitiesEx.Include(x => x.Hotels).Where(c => c.AppSettingsId == _appSettings.id).ToListAsync();
+                        foreach (var city in Cities)
+                        {
+                            var cityEx = citiesEx.FirstOrDefault(x => x.city_id == city.city_id);
+                            if (cityEx == null)
+                            {
+                                // A new city starts checked, so ReloadCityEx lists it.
+                                cityEx = new CityEx { city_id = city.city_id, cityname = city.cityname, CountryId = city.CountryId, AppSettingsId = _appSettings.id, partner_id = 0, isLoad = true };
+                                _db.CitiesEx.Add(cityEx);
+                            }
+                            cityEx.Hotels.AddRange(city.Hotels.Where(h => !cityEx.Hotels.Any(x => x.hotel_id == h.hotel_id)).Select(h => CreateHotelEx(h, city.cityname, city.city_id)).ToList());
+                        }
+                        await _db.SaveChangesAsync();
+                        _db.ChangeTracker.Clear();
+                    }
+                    await ReloadCityEx();
+                    NextStep.Visibility = Visibility.Visible;
+                    AutoLoadMaster.Visibility = Visibility.Visible;
+                    MakeTemplate.Visibility = Visibility.Visible;
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Message", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+        }
         
 
         private void ConnectionStringChanged(object sender, TextChangedEventArgs e)
