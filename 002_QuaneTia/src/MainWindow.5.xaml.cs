@@ -98,51 +98,26 @@ namespace QuaneTia
         {
             try
             {
-                // Attach must parse as a boolean. Any other text throws, and the catch ends the
-                // handler before the database is touched.
-                var att = bool.Parse(_appSettings.Attach);
-                // With no selected row, the cast gives null and the catch ends the handler without
-                // saving.
-                var hid = (PartnerRoomsList.SelectedItem as HpartnerRoomcategory).hotel;
-                var r1d = (PartnerRoomsList.SelectedItem as HpartnerRoomcategory).room_category;
-                var hn = (PartnerRoomsList.SelectedItem as HpartnerRoomcategory).hotelname;
-                var r1n = (PartnerRoomsList.SelectedItem as HpartnerRoomcategory).roomcategoryname;
+                // With no selected row in either list, the handler ends without saving.
+                RoomCategoryEx ptha = PartnerRoomsList.SelectedItem as RoomCategoryEx;
+                RoomCategoryEx ltha = RoomsList.SelectedItem as RoomCategoryEx;
+                if (ptha == null || ltha == null)
+                    return;
 
-                using (AppDbContext _db = new AppDbContext())
-                {
-                    // A room category matches the clicked partner row only when the settings,
-                    // town, partner hotel id, category code and category name all match. If any of
-                    // them differs, nothing is written.
-                    var reItem = await _db.RoomCategoryExs.Where(z => z.HotelEx.CityEx.AppSettingsId == _appSettings.id && z.HotelEx.CityEx.TownId == _country.townId && z.HotelEx.hotelid == hid && z.type == r1d && z.roomcategoryname == r1n).FirstOrDefaultAsync();
-                    if (reItem != null)
-                    {
-                        // The hotel must also match the partner hotel name, so a row whose hotel
-                        // name differs from the stored hotel leaves the room category unmapped.
-                        var hitem = await _db.HotelExs.Where(z => z.AppSettingsId == _appSettings.id && z.CityEx.TownId == _country.townId && z.hotelid == hid && z.hotelname == hn).FirstOrDefaultAsync();
-                        if (hitem != null)
-                        {
+                // The room selected in RoomsList takes the partner room's back-office key.
+                ltha.partner_id = ptha.partner_id;
+                _context.RoomCategoryEx.Update(ltha);
+                await _context.SaveChangesAsync();
+                // The tracker is then cleared, so the window context's later queries build new
+                // instances instead of returning cached ones.
+                _context.ChangeTracker.Clear();
 
-                            reItem.custom_hotelname = hitem.hotelname;
-                            reItem.custom_hotelid = hid;
-                            _db.RoomCategoryExs.Update(reItem);
-                            await _db.SaveChangesAsync();
+                roomsExViewSource.View.Refresh();
 
-                            // The same values are written again through the window's context. Its
-                            // tracker is then cleared, so its later queries build new instances
-                            // instead of returning cached ones.
-                            _context.RoomCategoryExs.Update(reItem);
-                            await _context.SaveChangesAsync();
-                            _context.ChangeTracker.Clear();
-
-                            hotelExViewSource.View.Refresh();
-
-                            // The history entry keeps the local room category id as BaseId and the
-                            // partner hotel id as OriginalId.
-                            HistoryBag.Add(new AttachHistory() { Date = DateTime.Now, Desc = "Привязка номерного фонда " + reItem.roomcategoryname + " к " + hn, BaseId = reItem.roomcategoryid, OriginalId = hid });
-                            updateAttachHistory();
-                        }
-                    }
-                }
+                // The history entry keeps the local room category id as BaseId and the partner
+                // room id as OriginalId.
+                HistoryBag.Add(new AttachHistory() { Date = DateTime.Now, Desc = "Привязка номерного фонда " + ltha.roomcategoryname + " к " + ptha.roomcategoryname, BaseId = ltha.rc_id, OriginalId = Convert.ToInt32(ptha.partner_id) });
+                updateAttachHistory();
             }
             catch
             {
