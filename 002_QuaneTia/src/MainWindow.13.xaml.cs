@@ -26,10 +26,11 @@ namespace QuaneTia;
 /// </summary>
 public partial class MainWindow : Window
 {
-    void GetHotelData(object? sender, object? e)
+    void worker_DoBackUpdateHotels(object? sender, object? e)
     {
-        // Runs only once _ts is positive. The value is read once into ts, so every hotel in this
-        // pass records the same LastTimeStamp even if _ts changes during the run.
+        // Runs only once _ts is positive; UpdateAllHotels sets it when the pass starts. The value
+        // is read once into ts, so every hotel in this pass records the same LastTimeStamp even if
+        // _ts changes during the run.
         if(_ts > 0 )
         {
             long ts = _ts;
@@ -37,10 +38,12 @@ public partial class MainWindow : Window
             {
                 var parallelOptions = new ParallelOptions { MaxDegreeOfParallelism = 10 };
 
-                // This dictionary is shared by all hotels in the pass. A contract id already added
-                // for an earlier hotel goes down the update path for later hotels and never counts
-                // as new for them.
-                var concurrentContract = new ConcurrentDictionary<int, Contract>();
+                // This dictionary is shared by all hotels in the pass. It starts with the contracts
+                // already stored, with their offers and surcharges. A contract id already stored or
+                // added for an earlier hotel goes down the update path and never counts as new.
+                ConcurrentDictionary<int, Contract> concurrentContract;
+                using (var db = new AppDbContext())
+                    concurrentContract = new ConcurrentDictionary<int, Contract>(db.Contracts.AsNoTracking().Include(x => x.Spo).Include(x => x.Surcharges).ToDictionary(x => x.contract_id));
                 var concurrentRemovSch = new ConcurrentBag<Surcharg>();
                 var concurrentUpdContract = new ConcurrentBag<Contract>();
                 foreach (var city in Cities)
@@ -144,17 +147,16 @@ public partial class MainWindow : Window
                                                         concurrentUpdContract.Add(oldcontract);
                                                         return;//have new surcharges and dont have old (record changes)
                                                     }
-                                                    // Both sides have surcharges. If any old name is
-                                                    // missing from the incoming set, all old surcharges
-                                                    // are queued for removal, then the incoming set is
-                                                    // merged by name.
+                                                    // Both sides have surcharges. The old ones whose name
+                                                    // is missing from the incoming set are queued for
+                                                    // removal, then the incoming set is merged by name.
                                                     if (oldcontract.Surcharges.Any() && c.Surcharges.Any())
                                                     {
                                                         //проверить все ли совпадает и удалить/добавить
                                                         //check old shs and remove absent
                                                         if (oldcontract.Surcharges.Where(x => !c.Surcharges.Select(b => b.name).Contains(x.name)).ToList().Any())
                                                         {
-                                                            Parallel.ForEach(oldcontract.Surcharges, parallelOptions, sc => concurrentRemovSch.Add(sc));
+                                                            Parallel.ForEach(oldcontract.Surcharges.Where(x => !c.Surcharges.Select(b => b.name).Contains(x.name)), parallelOptions, sc => concurrentRemovSch.Add(sc));
                                                         }
 
                                                         //save new and update old
@@ -190,7 +192,9 @@ public partial class MainWindow : Window
                                             {
                                                 // bn counts categories for the progress percentage,
                                                 // using integer division. With 3 categories this
-                                                // reports 33, 66 and 100.
+                                                // reports 33, 66 and 99: only the report after the
+                                                // hotel's last sub-hotel gives 100, which counts it
+                                                // as done.
                                                 int bn = 0;
                                                 foreach (var r in s.RoomCategories)
                                                 {
@@ -212,10 +216,26 @@ public partial class MainWindow : Window
                                                     }).Where(x => concurrentContractId.Contains(x.contract_id)).ToList();
                                                     r.RoomContracts.AddRange(rc);
 
-                                                    (sender as BackgroundWorker).ReportProgress(0, $"{city.city_id}:{h.hotel_id}:{bn * 100 / s.RoomCategories.Count()}:{0}");
+                                                    (sender as BackgroundWorker).ReportProgress(0, $"{city.city_id}:{h.hotel_id}:{bn * 99 / s.RoomCategories.Count()}:{0}");
                                                     
                                                 }
                                             }
+
+                                            // What this hotel's merge produced is stored: its new
+                                            // contracts with their offer and surcharges, the changed
+                                            // contracts, the dropped surcharges and its new room
+                                            // contracts with their prices.
+                                            using (var db = new AppDbContext())
+                                            {
+                                                db.Contracts.AddRange(concurrentContractId.Select(id => concurrentContract[id]));
+                                                db.Contracts.UpdateRange(concurrentUpdContract);
+                                                db.Surcharges.RemoveRange(concurrentRemovSch);
+                                                db.RoomContracts.AddRange(h.SubHotels.SelectMany(s => s.RoomCategories).SelectMany(r => r.RoomContracts).Where(x => x.Id == 0));
+                                                db.SaveChanges();
+                                                db.ChangeTracker.Clear();
+                                            }
+                                            concurrentUpdContract.Clear();
+                                            concurrentRemovSch.Clear();
                                         }
                                     }
                                     // Reached for any 2xx response, including one whose body was
@@ -391,6 +411,9 @@ public partial class MainWindow : Window
 
 
 
+    // DoWork of the single-hotel update: the hotel is the one held in _currHotel.
+    private void worker_DoBackUpdateHotel(object? sender, DoWorkEventArgs e) => UpdateHotel(sender, _currHotel);
+
     /// <summary>
     /// Does nothing for a null hotel or for one whose LastUpdated is in the future.
     /// </summary>
@@ -476,6 +499,10 @@ public partial class MainWindow : Window
 
     }
     Models.City? _selectedCity;
+    // The stamp of the current hotel update pass, stored in each updated Hotel's LastTimeStamp.
+    private long _ts;
+    // Contracts whose room contracts UpdateHotel appends.
+    private List<Contract> _updContracts = new List<Contract>();
 
     public static double averageHotelTime;
     /// <summary>
@@ -517,6 +544,11 @@ public partial class MainWindow : Window
             }
         }
 
+    }
+
+    // Click handler of the hotel panel's close button; that panel is not part of this window.
+    private void HotelBorderClose(object sender, RoutedEventArgs e)
+    {
     }
 
     public Brush greybrush = new SolidColorBrush(Color.FromArgb(255, 126, 126, 126));

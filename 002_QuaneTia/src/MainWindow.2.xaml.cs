@@ -110,7 +110,8 @@ namespace QuaneTia
                 roomtypes = await loadContext.RoomTypes.AsNoTracking().ToListAsync();
                 
                 // Загружаем список городов относящихся к отелям
-                Cities = await loadContext.Cities.AsNoTracking().Include(x => x.Hotels.OrderBy(x => x.hotelname)).Where(c => c.city_id != 0).OrderBy(z => z.cityname).ToListAsync();
+                // With sub-hotels and room categories: the hotel data update walks them.
+                Cities = await loadContext.Cities.AsNoTracking().Include(x => x.Hotels.OrderBy(x => x.hotelname)).ThenInclude(h => h.SubHotels).ThenInclude(s => s.RoomCategories).Where(c => c.city_id != 0).OrderBy(z => z.cityname).ToListAsync();
 
                 // Получаем количество отелей и загружаем данные 
                 hotelscount = await loadContext.Hotels.AsNoTracking().CountAsync();
@@ -165,6 +166,8 @@ namespace QuaneTia
                 worker.ProgressChanged += worker_BackUpdateHotelsChanged;
                 // Вся работа окончательно закончена:
                 worker.RunWorkerCompleted += worker_BackRunUpdateHotelsCompleted;
+                // Метка прохода, которую получит LastTimeStamp каждого отеля
+                _ts = DateTime.Now.Ticks;
                 // Старт обновления отелей
                 worker.RunWorkerAsync(); // вызывает событие DoWork.
             }
