@@ -107,7 +107,8 @@ public partial class MainWindow : Window
                                                 {
 
                                                     // SPO fields are copied only when both sides carry
-                                                    // an SPO. Booking period dates are stored in UTC.
+                                                    // an SPO, and the contract is queued as changed.
+                                                    // Booking period dates are stored in UTC.
                                                     if(oldcontract.Spo != null && c.Spo != null)
                                                     {
                                                         oldcontract.Spo.MINSTAYNIGHT = c.Spo.MINSTAYNIGHT;
@@ -125,6 +126,7 @@ public partial class MainWindow : Window
                                                         oldcontract.Spo.SPO_KIND = c.Spo.SPO_KIND;
                                                         oldcontract.Spo.MAXBONUSNIGHT = c.Spo.MAXBONUSNIGHT;
                                                         oldcontract.Spo.BOOKINGCODE = c.Spo.BOOKINGCODE;
+                                                        concurrentUpdContract.Add(oldcontract);
                                                     }
                                                
                                                     // Old surcharges but none incoming: every old
