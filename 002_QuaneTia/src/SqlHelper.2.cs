@@ -248,25 +248,30 @@ namespace QuaneTia
                 await _connection.OpenAsync();
             }
             // Rows with an inc of 1 or less are left out of the room list.
-            SqlDataAdapter adapter = new SqlDataAdapter(new SqlCommand("Select [inc],[name],[lname] from [room] where [inc] > 1  Order By [name] Asc;", _connection));
+            return ReadSamoRooms(new SqlCommand("Select [inc],[name],[lname] from [room] where [inc] > 1  Order By [name] Asc;", _connection));
+        }
+
+        /// <summary>
+        /// The rooms of a [room] query (inc, name, lname): the key in partner_id, the name or, when
+        /// empty, lname. No rows give an empty list.
+        /// </summary>
+        private List<RoomCategoryEx> ReadSamoRooms(SqlCommand selectCommand)
+        {
+            SqlDataAdapter adapter = new SqlDataAdapter(selectCommand);
             DataTable dataTable = new DataTable();
             adapter.Fill(dataTable);
-            if (dataTable.Rows.Count > 0)
+            List<RoomCategoryEx> rooms = new List<RoomCategoryEx>();
+            for (int i = 0; i < dataTable.Rows.Count; i++)
             {
-                List<RoomCategoryEx> rooms = new List<RoomCategoryEx>();
-                for (int i = 0; i < dataTable.Rows.Count; i++)
+                DataRow row = dataTable.Rows[i];
+                rooms.Add(new()
                 {
-                    DataRow row = dataTable.Rows[i];
-                    rooms.Add(new()
-                    {
 
-                        roomcategoryname = row["name"].ToString().IsNullOrEmpty() ? row["lname"].ToString() : row["name"].ToString(),
-                        partner_id = int.Parse(row["inc"].ToString())
-                    });
-                }
-                return rooms;
+                    roomcategoryname = row["name"].ToString().IsNullOrEmpty() ? row["lname"].ToString() : row["name"].ToString(),
+                    partner_id = int.Parse(row["inc"].ToString())
+                });
             }
-            return new List<RoomCategoryEx>();
+            return rooms;
         }
 
         public async Task<List<HotelEx>> GetPartnerHotelsAsync()
@@ -309,24 +314,7 @@ namespace QuaneTia
             SqlCommand selectCommand = new SqlCommand("Select distinct r.[inc], r.[name], r.[lname] from [room] r" +
                 " inner join [hotelpr] p on p.[room] = r.[inc] where p.[hotel] = @hotel Order By r.[name] Asc;", _connection);
             selectCommand.Parameters.AddWithValue("@hotel", hotel);
-            SqlDataAdapter adapter = new SqlDataAdapter(selectCommand);
-            DataTable dataTable = new DataTable();
-            adapter.Fill(dataTable);
-            if (dataTable.Rows.Count > 0)
-            {
-                List<RoomCategoryEx> rooms = new List<RoomCategoryEx>();
-                for (int i = 0; i < dataTable.Rows.Count; i++)
-                {
-                    DataRow row = dataTable.Rows[i];
-                    rooms.Add(new()
-                    {
-                        roomcategoryname = row["name"].ToString().IsNullOrEmpty() ? row["lname"].ToString() : row["name"].ToString(),
-                        partner_id = int.Parse(row["inc"].ToString())
-                    });
-                }
-                return rooms;
-            }
-            return new List<RoomCategoryEx>();
+            return ReadSamoRooms(selectCommand);
         }
 
         public List<string> SendSamoCosts(List<tbl_samoprice> prs)

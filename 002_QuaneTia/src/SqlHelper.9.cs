@@ -59,29 +59,28 @@ namespace QuaneTia
         public async Task<List<RoomCategoryEx>> GetMasterRoomsAsync()
         {
             
-            SqlDataAdapter da = new SqlDataAdapter(new SqlCommand("Select [RC_KEY], [RC_NAME] from [dbo].[RoomsCategory] Order By [RC_NAME] Asc;", _connection));
+            return ReadMasterRoomCategories(new SqlCommand("Select [RC_KEY], [RC_NAME] from [dbo].[RoomsCategory] Order By [RC_NAME] Asc;", _connection));
+        }
+        /// <summary>
+        /// The room categories of a RoomsCategory query (RC_KEY, RC_NAME), the key in partner_id.
+        /// </summary>
+        private List<RoomCategoryEx> ReadMasterRoomCategories(SqlCommand selectCmd)
+        {
+            SqlDataAdapter da = new SqlDataAdapter(selectCmd);
             DataTable dt = new DataTable();
             da.Fill(dt);
-            
-            if (dt.Rows.Count > 0)
+            List<RoomCategoryEx> Result = new();
+            for (int i = 0; i < dt.Rows.Count; i++)
             {
-                List<RoomCategoryEx> Result = new();
-                for (int i = 0; i < dt.Rows.Count; i++)
+
+                var dr = dt.Rows[i];
+                Result.Add(new RoomCategoryEx()
                 {
-
-                    var dr = dt.Rows[i];
-                    Result.Add(new RoomCategoryEx()
-                    {
-                        roomcategoryname = dr["RC_NAME"].ToString(),
-                       partner_id = int.Parse(dr["RC_KEY"].ToString())
-                    });
-                }
-                
-                return Result;
-
-
+                    roomcategoryname = dr["RC_NAME"].ToString(),
+                   partner_id = int.Parse(dr["RC_KEY"].ToString())
+                });
             }
-           return new List<RoomCategoryEx>();
+            return Result;
         }
         /// <summary>
         /// Hotels the partner has hotel prices for in tbl_Costs (CS_CODE = HD_KEY).
@@ -122,24 +121,7 @@ namespace QuaneTia
                 " Where cs.[CS_SVKEY] = @svkey and cs.[CS_CODE] = @hotel Order By rc.[RC_NAME] Asc;", _connection);
             selectCmd.Parameters.AddWithValue("@svkey", 3);
             selectCmd.Parameters.AddWithValue("@hotel", hotel);
-            SqlDataAdapter da = new SqlDataAdapter(selectCmd);
-            DataTable dt = new DataTable();
-            da.Fill(dt);
-            if (dt.Rows.Count > 0)
-            {
-                List<RoomCategoryEx> Result = new();
-                for (int i = 0; i < dt.Rows.Count; i++)
-                {
-                    var dr = dt.Rows[i];
-                    Result.Add(new RoomCategoryEx()
-                    {
-                        roomcategoryname = dr["RC_NAME"].ToString(),
-                        partner_id = int.Parse(dr["RC_KEY"].ToString())
-                    });
-                }
-                return Result;
-            }
-            return new List<RoomCategoryEx>();
+            return ReadMasterRoomCategories(selectCmd);
         }
         /// <summary>
         /// Returns rooms ordered by key as "Name (Code)", with the key in partnerh_id rather than
