@@ -36,6 +36,7 @@ namespace QuaneTia
         /// </summary>
         private void worker_LoadContracts(object sender, DoWorkEventArgs e)
         {
+            _subCode1.Clear();
             try
             {
                 // This context serves the per-hotel queries and the mapping lookups. The cached
@@ -627,18 +628,31 @@ namespace QuaneTia
         /// </summary>
         private int GetSubCode1(Price x, Pair hotel)
         {
+            var rtype = x.GetRoomType();
+            // Prices of one room category, placement and room type share their key, so it is
+            // looked up once per run.
+            var key = (x.RoomContract.RoomCategory.rc_id, x.HPlacement, rtype.roomcategoryname, hotel.min, hotel.max);
+            if (_subCode1.TryGetValue(key, out var found))
+            {
+                return found;
+            }
             var sql = new SqlHelper(_connectionString);
             try
             {
                 // The inserts of InstRoomType need the connection open.
                 sql._connection.Open();
-                var rtype = x.GetRoomType();
                 rtype.master_id = sql.InstRoomType(rtype).Result;
                 using (var db = new AppDbContext())
                 {
                     var room = db.RoomCategoryEx.AsNoTracking().FirstOrDefault(r => r.rc_id == x.RoomContract.RoomCategory.rc_id && r.AppSettingsId == _appSettings.id);
                     var plc = Placements.FirstOrDefault(p => p.Placement == x.HPlacement);
-                    return sql.InstRoomType(rtype, hotel.min, hotel.max, room, plc).Result;
+                    var hrKey = sql.InstRoomType(rtype, hotel.min, hotel.max, room, plc).Result;
+                    // 0 means no key (a failure), which the next price tries again.
+                    if (hrKey > 0)
+                    {
+                        _subCode1[key] = hrKey;
+                    }
+                    return hrKey;
                 }
             }
             finally
@@ -646,5 +660,10 @@ namespace QuaneTia
                 sql._connection.Close();
             }
         }
+        /// <summary>
+        /// The Master HotelRooms keys GetSubCode1 found or added in the current upload run. The
+        /// worker clears it when a run starts, so changed mappings are read again.
+        /// </summary>
+        private readonly Dictionary<(int, string, string, int?, int?), int> _subCode1 = new();
     }
 }
