@@ -156,9 +156,10 @@ public partial class MainWindow : Window
                                                     {
                                                         //проверить все ли совпадает и удалить/добавить
                                                         //check old shs and remove absent
-                                                        if (oldcontract.Surcharges.Where(x => !c.Surcharges.Select(b => b.name).Contains(x.name)).ToList().Any())
+                                                        var absent = oldcontract.Surcharges.Where(x => !c.Surcharges.Select(b => b.name).Contains(x.name)).ToList();
+                                                        if (absent.Any())
                                                         {
-                                                            Parallel.ForEach(oldcontract.Surcharges.Where(x => !c.Surcharges.Select(b => b.name).Contains(x.name)), parallelOptions, sc => concurrentRemovSch.Add(sc));
+                                                            Parallel.ForEach(absent, parallelOptions, sc => concurrentRemovSch.Add(sc));
                                                         }
 
                                                         //save new and update old
