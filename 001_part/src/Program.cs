@@ -16,9 +16,11 @@ class Program
             Process proc = new Process();
             var CurrentPath  = Path.Combine(args[0]);
             proc.StartInfo.FileName = "msiexec.exe";
-            // The package path is quoted so a path with spaces stays one argument;
-            // MSIINSTALLPERUSER=1 requests a per-user install.
-            proc.StartInfo.Arguments = "/i \"" + CurrentPath + "\" TARGETDIR=%USERPROFILE%\\Jaldalix MSIINSTALLPERUSER=1";
+            // The package path and the install folder are quoted so a path with spaces stays one
+            // argument; no shell runs, so %USERPROFILE% is expanded here. MSIINSTALLPERUSER=1
+            // requests a per-user install.
+            var targetDir = Environment.ExpandEnvironmentVariables("%USERPROFILE%\\Jaldalix");
+            proc.StartInfo.Arguments = "/i \"" + CurrentPath + "\" TARGETDIR=\"" + targetDir + "\" MSIINSTALLPERUSER=1";
             proc.StartInfo.UseShellExecute = false;
             proc.StartInfo.CreateNoWindow = false;
             // Main returns without waiting for msiexec, so installation continues after the tool

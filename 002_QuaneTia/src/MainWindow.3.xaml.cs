@@ -90,6 +90,7 @@ namespace QuaneTia
                     using (StreamReader reader = new StreamReader(currentDir + @"\Jaldalix.Settings"))
                     {
                         string LocalHashOfSettings = await reader.ReadToEndAsync();
+                        reader.Close(); // not held open: the new password is written to it below
                         string sMail = LocalHashOfSettings.Split(";")[0].Split(":").Last(); string bMail = LocalHashOfSettings.Split(";")[1];
                         string fPwd = Coder.Decrypt(bMail.Substring(0, bMail.Length - 2), sMail).Split(";")[1].Split(":").Last();
 
@@ -119,6 +120,11 @@ namespace QuaneTia
                                     bool IsAuth = await AutoLogin(lm);
                                     if (IsAuth)
                                     {
+                                        // The stored login, in WLogin's form, keeps the new password for the next start.
+                                        using (StreamWriter writer = new StreamWriter(currentDir + @"\Jaldalix.Settings", false))
+                                        {
+                                            await writer.WriteLineAsync("Usermail:" + sMail + ";" + lm.pwdHash);
+                                        }
                                         MessageBox.Show("Пароль успешно изменен.", "Изменение пароля", MessageBoxButton.OK, MessageBoxImage.Information);
                                         IsRegisterChanged(true);
                                     }
