@@ -130,12 +130,14 @@ public partial class MainWindow : Window
                                                     }
                                                
                                                     // Old surcharges but none incoming: every old
-                                                    // surcharge is queued for removal, and the
-                                                    // contract's own list is left untouched.
+                                                    // surcharge is queued for removal and leaves the
+                                                    // contract's list, so a later hotel with the same
+                                                    // contract doesn't queue it again.
                                                     if (oldcontract.Surcharges.Any() && !c.Surcharges.Any())
                                                     {
                                                         //нужно очистить 
                                                         Parallel.ForEach(oldcontract.Surcharges, parallelOptions, sc => concurrentRemovSch.Add(sc));
+                                                        oldcontract.Surcharges.Clear();
 
                                                         return; //have old surcharges, but not new, need clean up
                                                     }
@@ -151,7 +153,8 @@ public partial class MainWindow : Window
                                                     }
                                                     // Both sides have surcharges. The old ones whose name
                                                     // is missing from the incoming set are queued for
-                                                    // removal, then the incoming set is merged by name.
+                                                    // removal and leave the contract's list, then the
+                                                    // incoming set is merged by name.
                                                     if (oldcontract.Surcharges.Any() && c.Surcharges.Any())
                                                     {
                                                         //проверить все ли совпадает и удалить/добавить
@@ -160,6 +163,7 @@ public partial class MainWindow : Window
                                                         if (absent.Any())
                                                         {
                                                             Parallel.ForEach(absent, parallelOptions, sc => concurrentRemovSch.Add(sc));
+                                                            oldcontract.Surcharges.RemoveAll(absent.Contains);
                                                         }
 
                                                         //save new and update old
@@ -190,8 +194,13 @@ public partial class MainWindow : Window
                                             });
 
                                             // The room contract rows are rebuilt per room category
-                                            // of each sub-hotel from the same response.
-                                            foreach (var s in h.SubHotels)
+                                            // of each sub-hotel from the same response. The hotel's
+                                            // sub-hotels and room categories are read here: the
+                                            // window's hotel may hold sub-hotels without them.
+                                            List<SubHotel> subHotels;
+                                            using (var db = new AppDbContext())
+                                                subHotels = db.SubHotels.AsNoTracking().Include(s => s.RoomCategories).Where(s => s.hotel_id == h.hotel_id).ToList();
+                                            foreach (var s in subHotels)
                                             {
                                                 // bn counts categories for the progress percentage,
                                                 // using integer division. With 3 categories this
@@ -227,18 +236,26 @@ public partial class MainWindow : Window
                                             // What this hotel's merge produced is stored: its new
                                             // contracts with their offer and surcharges, the changed
                                             // contracts, the dropped surcharges and its new room
-                                            // contracts with their prices.
-                                            using (var db = new AppDbContext())
+                                            // contracts with their prices. The queues are emptied
+                                            // even when the save fails, so the next hotel doesn't
+                                            // repeat this one's changes.
+                                            try
                                             {
-                                                db.Contracts.AddRange(concurrentContractId.Select(id => concurrentContract[id]));
-                                                db.Contracts.UpdateRange(concurrentUpdContract);
-                                                db.Surcharges.RemoveRange(concurrentRemovSch);
-                                                db.RoomContracts.AddRange(h.SubHotels.SelectMany(s => s.RoomCategories).SelectMany(r => r.RoomContracts).Where(x => x.Id == 0));
-                                                db.SaveChanges();
-                                                db.ChangeTracker.Clear();
+                                                using (var db = new AppDbContext())
+                                                {
+                                                    db.Contracts.AddRange(concurrentContractId.Select(id => concurrentContract[id]));
+                                                    db.Contracts.UpdateRange(concurrentUpdContract);
+                                                    db.Surcharges.RemoveRange(concurrentRemovSch);
+                                                    db.RoomContracts.AddRange(subHotels.SelectMany(s => s.RoomCategories).SelectMany(r => r.RoomContracts).Where(x => x.Id == 0));
+                                                    db.SaveChanges();
+                                                    db.ChangeTracker.Clear();
+                                                }
                                             }
-                                            concurrentUpdContract.Clear();
-                                            concurrentRemovSch.Clear();
+                                            finally
+                                            {
+                                                concurrentUpdContract.Clear();
+                                                concurrentRemovSch.Clear();
+                                            }
                                         }
                                     }
                                     // Reached for any 2xx response, including one whose body was
@@ -249,8 +266,8 @@ public partial class MainWindow : Window
                                     // Zero means no sample yet. After that, each hotel's duration
                                     // is averaged with the running value, so the newest hotel
                                     // weighs half. For example, 2 min gives 2; then 4 min gives 3;
-                                    // then 1 min gives 2.
-                                    averageHotelTime = averageHotelTime == 0 ? (DateTime.Now - t1).TotalMinutes : ((DateTime.Now - t1).TotalMinutes + averageHotelTime) / 2;
+                                    // then 1 min gives 2. The property shows it on the timer label.
+                                    _averageHotelTime = _averageHotelTime == 0 ? (DateTime.Now - t1).TotalMinutes : ((DateTime.Now - t1).TotalMinutes + _averageHotelTime) / 2;
                                 }
                                 (sender as BackgroundWorker).ReportProgress(0, $"{city.city_id}:{h.hotel_id}:100:{0}");
                             }
@@ -461,10 +478,11 @@ public partial class MainWindow : Window
                                         // that category.
                                         if (responseData.Any())
                                         {
-                                            // Only contracts listed in _updContracts are appended.
-                                            // Rows are grouped by contract_id alone, and the first
-                                            // row's season and prices are used.
-                                            _updContracts.ForEach(updContract =>
+                                            // Only contracts listed in _updContracts are appended,
+                                            // and only where this room category doesn't hold them
+                                            // yet. Rows are grouped by contract_id alone, and the
+                                            // first row's season and prices are used.
+                                            _updContracts.Where(c => !r.RoomContracts.Any(x => x.contract_id == c.contract_id)).ToList().ForEach(updContract =>
                                             {
                                                 responseData.Where(x => x.Contract.contract_id == updContract.contract_id).GroupBy(x => (x.contract_id)).Select(x => new RoomContract
                                                 {
@@ -479,7 +497,7 @@ public partial class MainWindow : Window
                                             });
 
 
-                                            (sender as BackgroundWorker).ReportProgress(0, $"{hotelId}:{s.subhotel_id}:{r.rc_id}:{s.RoomCategories.IndexOf(r)}:{s.RoomCategories.Count()}");
+                                            (sender as BackgroundWorker).ReportProgress(0, $"{h.city_id}:{hotelId}:{(s.RoomCategories.IndexOf(r) + 1) * 99 / s.RoomCategories.Count()}:{0}");
                                         }
 
                                         
@@ -488,6 +506,14 @@ public partial class MainWindow : Window
 
                                 }
                             }
+
+                            // The appended room contracts with their prices are stored, as the
+                            // full pass stores its own.
+                            using (var db = new AppDbContext())
+                            {
+                                db.RoomContracts.AddRange(h.SubHotels.SelectMany(s => s.RoomCategories).SelectMany(r => r.RoomContracts).Where(x => x.Id == 0));
+                                db.SaveChanges();
+                            }
                         }
                     }
                 }
@@ -495,6 +521,7 @@ public partial class MainWindow : Window
                 // rates request that did not throw.
                 h.LastUpdated = DateTime.Now;
                 h.IsBaseLoad = true;
+                (sender as BackgroundWorker).ReportProgress(0, $"{h.city_id}:{hotelId}:100:{0}");
 
             }
             

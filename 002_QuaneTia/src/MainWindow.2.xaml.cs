@@ -110,8 +110,7 @@ namespace QuaneTia
                 roomtypes = await loadContext.RoomTypes.AsNoTracking().ToListAsync();
                 
                 // Загружаем список городов относящихся к отелям
-                // With sub-hotels and room categories: the hotel data update walks them.
-                Cities = await loadContext.Cities.AsNoTracking().Include(x => x.Hotels.OrderBy(x => x.hotelname)).ThenInclude(h => h.SubHotels).ThenInclude(s => s.RoomCategories).Where(c => c.city_id != 0).OrderBy(z => z.cityname).ToListAsync();
+                Cities = await loadContext.Cities.AsNoTracking().Include(x => x.Hotels.OrderBy(x => x.hotelname)).Where(c => c.city_id != 0).OrderBy(z => z.cityname).ToListAsync();
 
                 // Получаем количество отелей и загружаем данные 
                 hotelscount = await loadContext.Hotels.AsNoTracking().CountAsync();

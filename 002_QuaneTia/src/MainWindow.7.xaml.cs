@@ -341,6 +341,30 @@ namespace QuaneTia
 
         private void UpdateCurrentHotel(Hotel hotel)
         {
+            // The hotel with its sub-hotels, room categories and their stored room contracts, and
+            // the contracts stored locally: UpdateHotel appends room contracts only for those.
+            Hotel current;
+            List<Contract> contracts;
+            using (var db = new AppDbContext())
+            {
+                current = db.Hotels.AsNoTracking().Include(h => h.SubHotels).ThenInclude(s => s.RoomCategories).ThenInclude(r => r.RoomContracts).FirstOrDefault(h => h.hotel_id == hotel.hotel_id);
+                contracts = db.Contracts.AsNoTracking().ToList();
+            }
+            Dispatcher.Invoke(() =>
+            {
+                if (IsLoadingHotels) return;
+                IsLoadingHotels = true;
+                tomaster.IsEnabled = false;
+                tosamo.IsEnabled = false;
+                _currHotel = current;
+                _updContracts = contracts;
+                BackgroundWorker worker = new BackgroundWorker();
+                worker.WorkerReportsProgress = true;
+                worker.DoWork += worker_DoBackUpdateHotel;
+                worker.ProgressChanged += worker_BackUpdateHotelChanged;
+                worker.RunWorkerCompleted += worker_BackRunUpdateHotelCompleted;
+                worker.RunWorkerAsync();
+            });
         }
 
         private void MenuItem_Click(object sender, RoutedEventArgs e)
@@ -581,10 +605,9 @@ namespace QuaneTia
                     int City_ID = Convert.ToInt32(e.UserState.ToString().Split(':')[0]);
                     int Hotel_id = Convert.ToInt32(e.UserState.ToString().Split(':')[1]);
                     int loadpr = Convert.ToInt32(e.UserState.ToString().Split(':')[2]);
-                    // Progress is written onto the City objects of the city list's source. If that
-                    // source is not a List<City>, ss is null and the report is dropped by the
-                    // catch.
-                    var ss = citiesViewSource.Source as List<City>;
+                    // Progress is written onto the City objects of Cities, as the full update's
+                    // handler does.
+                    var ss = Cities;
                     // A percent of 100 marks the hotel as finished. Only then does the finished
                     // count grow and LastUpdated get stamped.
                     if (loadpr == 100)
