@@ -227,6 +227,7 @@ namespace QuaneTia
                                 partnerscityViewSource.View.Refresh();
                             }
                             CountryName.Text = _country.Lname;
+                            await _db.SaveChangesAsync();
                         }
                         else
                         {

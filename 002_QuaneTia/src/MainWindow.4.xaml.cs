@@ -97,8 +97,8 @@ namespace QuaneTia
                             // In the non-MASTER branch the country id comes from GetTHAAsync with
                             // the configured rootId instead of a newly added country.
                             _country.samo_id = await helper.GetTHAAsync(_settings.rootId);
-                            var pc = await helper.GetSamoCitiesAsync(Convert.ToInt32(_country.samo_id), _settings.jaldalixId);
-                            partnerscityViewSource.Source = pc.ToObservableCollection();
+                            PartnerCityEx = await helper.GetSamoCitiesAsync(Convert.ToInt32(_country.samo_id), _settings.jaldalixId);
+                            partnerscityViewSource.Source = PartnerCityEx.ToObservableCollection();
                             partnerscityViewSource.View.Refresh();
                         }
                     }
@@ -152,8 +152,8 @@ namespace QuaneTia
                         SqlHelper helper = new SqlHelper(_connectionString);
                         if (helper.IsConnection)
                         {
-                            var pc = await helper.GetSamoCitiesAsync(Convert.ToInt32(_country.samo_id), _settings.jaldalixId);
-                            partnerscityViewSource.Source = pc.ToObservableCollection();
+                            PartnerCityEx = await helper.GetSamoCitiesAsync(Convert.ToInt32(_country.samo_id), _settings.jaldalixId);
+                            partnerscityViewSource.Source = PartnerCityEx.ToObservableCollection();
                         }
                     }
                     _context.Countries.Update(_country);

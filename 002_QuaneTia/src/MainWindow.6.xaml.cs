@@ -482,8 +482,8 @@ namespace QuaneTia
                     { 
                         partnerRooms = r; 
                     }
-                    // PartnerName.Tag supplies the partner id used to fetch that partner's hotels.
-                    var hh = await h.GetMasterPartnerHotelsAsync(Convert.ToInt32(PartnerName.Tag));
+                    // The linked partner's master id is used to fetch that partner's hotels.
+                    var hh = await h.GetMasterPartnerHotelsAsync(Convert.ToInt32(_partner.master_id));
                     if (hh != null)
                     {
                         foreach (HotelEx _hotel in hh)
@@ -551,16 +551,19 @@ namespace QuaneTia
                     foreach (var item in pansions)
                     {
                         // Matching is by PN_KEY only, so an existing entry keeps its stored
-                        // PN_CODE and PN_NAME even if the master renamed it.
+                        // PN_CODE and PN_NAME even if the master renamed it. A new entry goes into
+                        // the context too, so it is stored.
                         if(Pansions.FirstOrDefault(x => x.PN_KEY == item.PN_KEY && x.AppSettingsId == _appSettings.id)==null)
                         {
-                            Pansions.Add(new Pansion()
+                            var pansion = new Pansion()
                             {
                                 AppSettingsId = _appSettings.id,
                                 PN_KEY = item.PN_KEY,
                                 PN_CODE = item.PN_CODE,
                                 PN_NAME = item.PN_NAME
-                            });
+                            };
+                            Pansions.Add(pansion);
+                            _context.Pansions.Add(pansion);
                         }
                     }
 
@@ -624,9 +627,10 @@ namespace QuaneTia
         {
            
 
-            // Pending edits made through the bound list are detected and written, then the tracker
-            // is cleared as after every other save.
-            _context.ChangeTracker.DetectChanges();
+            // The list's entries, edited through the bound grid, are updated in the context (they
+            // were loaded untracked, or the tracker was cleared since) and written, then the
+            // tracker is cleared as after every other save.
+            _context.Pansions.UpdateRange(Pansions);
 
             await _context.SaveChangesAsync();
             _context.ChangeTracker.Clear();

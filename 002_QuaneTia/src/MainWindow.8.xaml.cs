@@ -306,6 +306,8 @@ namespace QuaneTia
             samoSettings.UpdateHotel += RefreshHotel;
             samoSettings.UpdateRoom += RefreshRoom;
             samoSettings.ShowDialog();
+            // New partner cities and hotels added by the dialog show in the partner city list.
+            partnerscityViewSource.Source = PartnerCityEx.ToObservableCollection();
         }
 
         private void Settings_Click(object sender, RoutedEventArgs e)
@@ -362,6 +364,10 @@ namespace QuaneTia
                 var hotel = CityEx.FirstOrDefault(x => x.city_id == c_id).Hotels.FirstOrDefault(x => x.hotel_id == h_id);
                 if (hotel != null)
                 {
+                    if (_context.Entry(hotel).State == EntityState.Detached)
+                    {
+                        _context.Attach(hotel);
+                    }
                     CollectionEntry<HotelEx, RoomCategoryEx> hotelRoomsCollection = _context.Entry(hotel).Collection(x => x.RoomCategoryEx);
                     if (!hotelRoomsCollection.IsLoaded)
                     {

@@ -156,7 +156,10 @@ namespace QuaneTia
                                 }
                                 int i = 0;
                                 // Room categories are not in the Window_Loaded query, so they are
-                                // loaded here for each hotel.
+                                // loaded here for each hotel. A save above clears the tracker, so a
+                                // detached hotel is attached first.
+                                if (_context.Entry(item).State == EntityState.Detached)
+                                    _context.Attach(item);
                                 _context.Entry(item).Collection(x => x.RoomCategoryEx).Load();
                                 foreach (RoomCategoryEx? room in item.RoomCategoryEx)
                                 {
@@ -166,12 +169,12 @@ namespace QuaneTia
                                     int pr_ = Convert.ToInt32(i / (double)item.RoomCategoryEx.Count() * 100.0);
                                     if (_appSettings.PartnerName == "SAMO")
                                     {
-                                        // Rooms that already have an id are skipped. On this
-                                        // branch UpdateRoom is never raised.
+                                        // Rooms that already have an id are skipped.
                                         if (room.partner_id != null && room.partner_id != 0)
                                             continue;
                                         (sender as BackgroundWorker).ReportProgress(pr, $"{pr_}:Проверка наличия типа апартаментов [{room.roomcategoryname}] - отель [{item.hotelname}]");
                                         room.partner_id = sql.GetSamoRoomId(_settings.rootId, room);
+                                        UpdateRoom.Invoke(item.city_id, item.hotel_id, room.rc_id, Convert.ToInt32(room.partner_id));
                                         _context.RoomCategoryEx.Update(room);
                                         _context.SaveChanges();
                                         _context.ChangeTracker.Clear();
