@@ -36,7 +36,6 @@ namespace QuaneTia
         /// </summary>
         private void worker_LoadContracts(object sender, DoWorkEventArgs e)
         {
-            _subCode1.Clear();
             try
             {
                 // This context serves the per-hotel queries and the mapping lookups. The cached
@@ -345,7 +344,7 @@ namespace QuaneTia
                                     try
                                     {
 
-                                        var sposid = GetSamoSpo(offer, h.partner_id);
+                                        var sposid = GetSamoSpo(SQLHelper, offer, h.partner_id);
                                         // GroupBy never produces an empty group, so FirstOrDefault
                                         // always returns a contract here.
                                         var spotype = GetSamoSpoType(offer.Value.FirstOrDefault());
@@ -580,19 +579,11 @@ namespace QuaneTia
         }
 
         /// <summary>
-        /// The SAMO spos row of an offer group, found or added.
+        /// The SAMO spos row of an offer group, found or added through the worker's open helper.
         /// </summary>
-        private int GetSamoSpo(KeyValuePair<string, List<Contract>> offer, int hotel)
+        private int GetSamoSpo(SqlHelper sql, KeyValuePair<string, List<Contract>> offer, int hotel)
         {
-            var sql = new SqlHelper(_connectionString);
-            try
-            {
-                return sql.GetSamoSposId(offer, _settings, hotel);
-            }
-            finally
-            {
-                sql._connection.Close();
-            }
+            return sql.GetSamoSposId(offer, _settings, hotel);
         }
 
         /// <summary>
@@ -614,11 +605,17 @@ namespace QuaneTia
         }
 
         /// <summary>
-        /// The contracts of an offer group whose rows are built. Nothing in them is changed, so
-        /// rqdaysfrom and rqdaystill of their offers stay 0 and are sent as NULL.
+        /// The contracts of an offer group whose rows are built, each offer with its booking days
+        /// (rqdaysfrom, rqdaystill) for this run, by the days-before-check-in rule that
+        /// CreateAutoCostoffer applies to the same offer on the MASTER side.
         /// </summary>
         private IEnumerable<Contract> UpdateContractsDays(List<Contract> contracts)
         {
+            foreach (var c in contracts.Where(c => c.Spo != null && c.RoomContracts.Any()))
+            {
+                c.Spo.rqdaysfrom = (short)Math.Abs((c.RoomContracts.Min(x => x.startseason) - c.Spo.BOOKINGPERIODSTART).TotalDays);
+                c.Spo.rqdaystill = (short)Math.Abs((c.Spo.BOOKINGPERIODEND - c.RoomContracts.Min(x => x.endseason)).TotalDays);
+            }
             return contracts;
         }
 
@@ -628,31 +625,22 @@ namespace QuaneTia
         /// </summary>
         private int GetSubCode1(Price x, Pair hotel)
         {
-            var rtype = x.GetRoomType();
-            // Prices of one room category, placement and room type share their key, so it is
-            // looked up once per run.
-            var key = (x.RoomContract.RoomCategory.rc_id, x.HPlacement, rtype.roomcategoryname, hotel.min, hotel.max);
-            if (_subCode1.TryGetValue(key, out var found))
-            {
-                return found;
-            }
             var sql = new SqlHelper(_connectionString);
             try
             {
                 // The inserts of InstRoomType need the connection open.
                 sql._connection.Open();
+                var rtype = x.GetRoomType();
                 rtype.master_id = sql.InstRoomType(rtype).Result;
                 using (var db = new AppDbContext())
                 {
                     var room = db.RoomCategoryEx.AsNoTracking().FirstOrDefault(r => r.rc_id == x.RoomContract.RoomCategory.rc_id && r.AppSettingsId == _appSettings.id);
                     var plc = Placements.FirstOrDefault(p => p.Placement == x.HPlacement);
-                    var hrKey = sql.InstRoomType(rtype, hotel.min, hotel.max, room, plc).Result;
-                    // 0 means no key (a failure), which the next price tries again.
-                    if (hrKey > 0)
-                    {
-                        _subCode1[key] = hrKey;
-                    }
-                    return hrKey;
+                    // An unmapped room category or placement, or a room type without a key, has
+                    // no HotelRooms row: none is created for it.
+                    if (!(rtype.master_id > 0) || !(room?.partner_id > 0) || !(plc?.partner_id > 0))
+                        return 0;
+                    return sql.InstRoomType(rtype, hotel.min, hotel.max, room, plc).Result;
                 }
             }
             finally
@@ -660,10 +648,5 @@ namespace QuaneTia
                 sql._connection.Close();
             }
         }
-        /// <summary>
-        /// The Master HotelRooms keys GetSubCode1 found or added in the current upload run. The
-        /// worker clears it when a run starts, so changed mappings are read again.
-        /// </summary>
-        private readonly Dictionary<(int, string, string, int?, int?), int> _subCode1 = new();
     }
 }

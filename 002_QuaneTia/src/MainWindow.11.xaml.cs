@@ -172,7 +172,7 @@ namespace QuaneTia
             }
         }
 
-        private void RunAutoUpdate()
+        private async void RunAutoUpdate()
         {
             try
             {
@@ -185,6 +185,8 @@ namespace QuaneTia
                 Start.Visibility = Visibility.Collapsed;
                 LoadAll.Visibility = Visibility.Collapsed;
                 autocountspanel.Visibility = Visibility.Collapsed;
+                // The run reads fresh stop lists, as Start_Click's does.
+                await RefreshStops();
                 // RunWorkerAsync throws on a BackgroundWorker that is already busy, so a second
                 // switch-on while a run is in progress starts nothing new.
                 if (!MasterAutoLoadWorker.IsBusy)

@@ -370,6 +370,8 @@ namespace QuaneTia
                             .Where(x => x.AppSettingsId == _appSettings.id && x.PaketId == id)
                             .FirstOrDefaultAsync();
                          _uploadSettings = p;
+                        // The panel edits the new paket from now on.
+                        autotb.DataContext = _uploadSettings;
                     }
                 }
             }

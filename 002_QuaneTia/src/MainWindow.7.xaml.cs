@@ -427,12 +427,12 @@ namespace QuaneTia
                         List<HPlacement> placements = await _context.HPlacements.Where(c => c.AppSettingsId == _appSettings.id).OrderBy(x => x.Placement).ToListAsync();
                         Placements = placements;
                     }
-                    // Room types are rebuilt on every export, one per distinct room category name,
-                    // with both ids left at 0.
-                    roomtypes = await _context.RoomCategoryEx.GroupBy(x => x.roomcategoryname).Select(c => new RoomType { roomcategoryname = c.Key, master_id = 0, samo_id = 0 }).ToListAsync();
                     // False means the partner accepted only part of the data. This is reported as
-                    // a warning, not an error.
-                    if (await samohelper.SendSamoCostsAsync(_context, PartnerCityEx, _settings, Placements, spoTypes, roomtypes))
+                    // a warning, not an error. The progress window follows the export.
+                    ShowProgress(samohelper);
+                    var sent = await samohelper.SendSamoCostsAsync(_context, PartnerCityEx, _settings, Placements, spoTypes);
+                    progress.Hide();
+                    if (sent)
                     {
                         MessageBox.Show($"Данные успешно переданы.", "Информация о загрузке", MessageBoxButton.OK, MessageBoxImage.Information);
                     }

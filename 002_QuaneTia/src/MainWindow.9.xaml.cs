@@ -201,6 +201,8 @@ namespace QuaneTia
         void worker_LoadContractsChanged(object sender, ProgressChangedEventArgs e)
         {
             MessageInfo m = (MessageInfo)e.UserState;
+            // The upload's progress, in percent of its hotels.
+            mprogress.Value = m.pr;
             if (m.showWaiting)
             {
                 infownd.infotxt.Text = m.message;
@@ -245,6 +247,8 @@ namespace QuaneTia
             if (AutoUpdateData)
             {
                 await Task.Delay(UpDelay);
+                // Each automatic run reads fresh stop lists, as Start_Click's does.
+                await RefreshStops();
                 if (AutoUpdateData && !MasterAutoLoadWorker.IsBusy)
                 {
                     MasterAutoLoadWorker.RunWorkerAsync();

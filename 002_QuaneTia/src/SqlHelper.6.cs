@@ -144,7 +144,7 @@ namespace QuaneTia
         /// Send contract costs to samo
         /// </summary>
         public async Task<bool> SendSamoCostsAsync(AppDbContext context, List<CityEx> data,
-            SSettings settings, List<HPlacement> plc, List<spoType> spotypes, List<RoomType> rooms)
+            SSettings settings, List<HPlacement> plc, List<spoType> spotypes)
         {
             int curcity = 0;
             int curhot = 0;
@@ -163,6 +163,10 @@ namespace QuaneTia
                         foreach (var room in hotel.RoomCategoryEx)
                         {
                             curroom++;
+                            // The progress window shows where the export is: city, hotel and room
+                            // of their lists, as percentages.
+                            Update?.Invoke($"{city.cityname} / {hotel.hotelname} / {room.roomcategoryname}",
+                                curcity * 100.0 / data.Count, curhot * 100.0 / city.Hotels.Count, curroom * 100.0 / hotel.RoomCategoryEx.Count);
 
                             // The back-references set here and on the contract below let
                             // AddSamoCostOfferAsync reach the room and hotel through
@@ -180,22 +184,12 @@ namespace QuaneTia
                                         contract.PansionId = settings.mealId;
                                     if (contract.PansionId.HasValue)
                                     {
-                                        // Rooms are matched by exact category name, and a room
-                                        // with no match is skipped without writing any price.
-                                        var lroom = rooms.FirstOrDefault(x =>
-                                                x.roomcategoryname == room.roomcategoryname);
-
-                                        if (lroom != null)
-                                        {
-                                            // The room's partner_id is overwritten with the id
-                                            // from the rooms list. AddSamoCostOfferAsync reads
-                                            // this value back through
-                                            // contract.RoomCategoryEx.partner_id for the price
-                                            // row's room column.
-                                            room.partner_id = lroom.samo_id;
-                                            await AddSamoCostOfferAsync(context, contract, spotypes, settings, plc,
-                                                hotel.partner_id.Value, room.partner_id.Value);
-                                        }
+                                        // The export's room holds its SAMO room id in partner_id.
+                                        // AddSamoCostOfferAsync reads it back through
+                                        // contract.RoomCategoryEx.partner_id for the price row's
+                                        // room column.
+                                        await AddSamoCostOfferAsync(context, contract, spotypes, settings, plc,
+                                            hotel.partner_id.Value, room.partner_id.Value);
                                     }
                                 }
                             }

@@ -23,6 +23,22 @@ public class SqlHelperTests
         Assert.Contains("NightsFrom&gt;8&lt;/NightsFrom&gt;&lt;NightsTo&gt;14&lt;/NightsTo&gt;&lt;NightValue&gt;2&lt;", xml);
     }
 
+    [Fact]
+    public async Task SamoExportReportsEachRoomWithCityHotelAndRoomPercentages()
+    {
+        var city = new CityEx { cityname = "Phuket", Hotels =
+        {
+            new HotelEx { hotelname = "A", RoomCategoryEx = { new RoomCategoryEx { roomcategoryname = "Std" }, new RoomCategoryEx { roomcategoryname = "Dlx" } } },
+            new HotelEx { hotelname = "B", RoomCategoryEx = { new RoomCategoryEx { roomcategoryname = "Std" } } },
+        } };
+        var helper = new SqlHelper("");
+        var reports = new List<(string, double, double, double)>();
+        helper.Update += (msg, c, h, r) => reports.Add((msg, c, h, r));
+
+        Assert.True(await helper.SendSamoCostsAsync(null!, new List<CityEx> { city }, new SSettings(), new List<HPlacement>(), new List<spoType>()));
+        Assert.Equal(new[] { ("Phuket / A / Std", 100d, 50d, 50d), ("Phuket / A / Dlx", 100d, 50d, 100d), ("Phuket / B / Std", 100d, 100d, 100d) }, reports);
+    }
+
     [Theory]
     [InlineData(1, 0, "SGL")]
     [InlineData(1, 1, "DBL")]
