@@ -344,7 +344,7 @@ namespace QuaneTia
                                     try
                                     {
 
-                                        var sposid = GetSamoSpo(SQLHelper, offer, h.partner_id);
+                                        var sposid = SQLHelper.GetSamoSposId(offer, _settings, h.partner_id);
                                         // GroupBy never produces an empty group, so FirstOrDefault
                                         // always returns a contract here.
                                         var spotype = GetSamoSpoType(offer.Value.FirstOrDefault());
@@ -579,14 +579,6 @@ namespace QuaneTia
         }
 
         /// <summary>
-        /// The SAMO spos row of an offer group, found or added through the worker's open helper.
-        /// </summary>
-        private int GetSamoSpo(SqlHelper sql, KeyValuePair<string, List<Contract>> offer, int hotel)
-        {
-            return sql.GetSamoSposId(offer, _settings, hotel);
-        }
-
-        /// <summary>
         /// The SAMO sale type mapped to the contract's offer kind ("Ordinary" without an offer), 0
         /// when none is mapped.
         /// </summary>
@@ -613,8 +605,9 @@ namespace QuaneTia
         {
             foreach (var c in contracts.Where(c => c.Spo != null && c.RoomContracts.Any()))
             {
-                c.Spo.rqdaysfrom = (short)Math.Abs((c.RoomContracts.Min(x => x.startseason) - c.Spo.BOOKINGPERIODSTART).TotalDays);
-                c.Spo.rqdaystill = (short)Math.Abs((c.Spo.BOOKINGPERIODEND - c.RoomContracts.Min(x => x.endseason)).TotalDays);
+                var days = DaysBeforeCheckIn(c);
+                c.Spo.rqdaysfrom = (short)days.From;
+                c.Spo.rqdaystill = (short)days.To;
             }
             return contracts;
         }

@@ -38,6 +38,20 @@ namespace QuaneTia
     /// </summary>
     public partial class MainWindow : Window
     {
+        /// <summary>
+        /// The days-before-check-in range of an offer, for the MASTER block and the SAMO price rows.
+        /// </summary>
+        private static (int From, int To) DaysBeforeCheckIn(Contract contract)
+        {
+            return (
+                // The absolute day distance between the earliest season start and the booking
+                // period start, truncated by the cast. For example, a booking start of 1 March
+                // and a season start of 1 June give 92.
+                (int)Math.Abs((contract.RoomContracts.Min(x => x.startseason) - contract.Spo.BOOKINGPERIODSTART).TotalDays),
+                // The absolute value makes the result the same whichever date comes first.
+                // Fractional days are dropped by the int cast.
+                (int)Math.Abs((contract.Spo.BOOKINGPERIODEND - contract.RoomContracts.Min(x => x.endseason)).TotalDays));
+        }
         private bool CreateAutoCostoffer(Pair hotel, Contract contract)
         {
             // Any exception in the lookups, the date arithmetic or the back-office calls makes the
@@ -71,13 +85,7 @@ namespace QuaneTia
                     _costOffer.CO_Name = $"{DateTime.Now.ToString("dd.MM.yy:HH:mm")} QuaneTia-autoblock => ({hotel.name}=>{contract.contract_id}=>{contract.Spo.SPO_KIND})";
                     _costOffer.CO_SaleDateBeg = contract.RoomContracts.Min(x => x.startseason);
                     _costOffer.CO_SaleDateEnd = contract.RoomContracts.Max(x => x.endseason);
-                    // The absolute day distance between the earliest season start and the booking
-                    // period start, truncated by the cast. For example, a booking start of 1 March
-                    // and a season start of 1 June give 92.
-                    _costOffer.CO_DaysBeforeCheckInFrom = (int)Math.Abs((contract.RoomContracts.Min(x => x.startseason) - contract.Spo.BOOKINGPERIODSTART).TotalDays);
-                    // The absolute value makes the result the same whichever date comes first.
-                    // Fractional days are dropped by the int cast.
-                    _costOffer.CO_DaysBeforeCheckInTo = (int)Math.Abs((contract.Spo.BOOKINGPERIODEND - contract.RoomContracts.Min(x => x.endseason)).TotalDays);
+                    (_costOffer.CO_DaysBeforeCheckInFrom, _costOffer.CO_DaysBeforeCheckInTo) = DaysBeforeCheckIn(contract);
                     _costOffer.CO_SPOTypeId = 1;
                 }
                 else
