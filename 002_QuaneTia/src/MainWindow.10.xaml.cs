@@ -618,6 +618,14 @@ namespace QuaneTia
         /// </summary>
         private int GetSubCode1(Price x, Pair hotel)
         {
+            RoomCategoryEx? room;
+            using (var db = new AppDbContext())
+                room = db.RoomCategoryEx.AsNoTracking().FirstOrDefault(r => r.rc_id == x.RoomContract.RoomCategory.rc_id && r.AppSettingsId == _appSettings.id);
+            var plc = Placements.FirstOrDefault(p => p.Placement == x.HPlacement);
+            // An unmapped room category or placement has no HotelRooms row: none is created for
+            // it, and the back office isn't asked.
+            if (!(room?.partner_id > 0) || !(plc?.partner_id > 0))
+                return 0;
             var sql = new SqlHelper(_connectionString);
             try
             {
@@ -625,16 +633,10 @@ namespace QuaneTia
                 sql._connection.Open();
                 var rtype = x.GetRoomType();
                 rtype.master_id = sql.InstRoomType(rtype).Result;
-                using (var db = new AppDbContext())
-                {
-                    var room = db.RoomCategoryEx.AsNoTracking().FirstOrDefault(r => r.rc_id == x.RoomContract.RoomCategory.rc_id && r.AppSettingsId == _appSettings.id);
-                    var plc = Placements.FirstOrDefault(p => p.Placement == x.HPlacement);
-                    // An unmapped room category or placement, or a room type without a key, has
-                    // no HotelRooms row: none is created for it.
-                    if (!(rtype.master_id > 0) || !(room?.partner_id > 0) || !(plc?.partner_id > 0))
-                        return 0;
-                    return sql.InstRoomType(rtype, hotel.min, hotel.max, room, plc).Result;
-                }
+                // Nor has a room type without a key.
+                if (!(rtype.master_id > 0))
+                    return 0;
+                return sql.InstRoomType(rtype, hotel.min, hotel.max, room, plc).Result;
             }
             finally
             {
