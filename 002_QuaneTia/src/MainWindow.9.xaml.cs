@@ -78,6 +78,8 @@ namespace QuaneTia
                                 _uploadSettings = await _db.UploadSettings.Where(x => x.AppSettingsId == _appSettings.id).OrderBy(c => c.LastTime).LastAsync();
                             }
                             autotb.DataContext = _uploadSettings;
+                            // The back office's services, for the block's service key.
+                            MserviceCombo.ItemsSource = await sql.GetMasterServicesAsync();
 
                         }
                     }
