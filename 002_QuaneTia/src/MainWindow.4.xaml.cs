@@ -588,8 +588,72 @@ namespace QuaneTia
             UpdateCityEx();
         }
 
+        /// <summary>
+        /// Builds the price lines of each checked hotel. Each room category of these settings
+        /// keeps its stored lines and gets one ContractEx per local price of every contract it
+        /// doesn't hold yet, so a second run adds nothing. The completed handler stores them.
+        /// </summary>
         private void worker_DoWork(object? sender, DoWorkEventArgs e)
         {
+            using var db = new AppDbContext();
+            foreach (var hotel in CityEx.SelectMany(c => c.Hotels).Where(h => h.isLoad))
+            {
+                var categories = db.RoomCategoryEx.AsNoTracking().Include(x => x.ContractEx)
+                    .Where(x => x.HotelExId == hotel.Id && x.AppSettingsId == _appSettings.id).ToList();
+                // Read as the upload reads them, so a price's HPlacement carries the hotel's child
+                // ages.
+                var local = db.RoomCategory.AsNoTracking()
+                    .Include(x => x.SubHotel).ThenInclude(s => s.Hotel)
+                    .Include(x => x.RoomContracts).ThenInclude(r => r.Prices)
+                    .Include(x => x.RoomContracts).ThenInclude(r => r.Contract).ThenInclude(c => c.Spo)
+                    .Where(x => x.SubHotel.Hotel.hotel_id == hotel.hotel_id).ToList();
+                foreach (var rc in categories)
+                {
+                    rc.HotelEx = hotel;
+                    var held = rc.ContractEx.Select(x => x.contract_id).ToHashSet();
+                    foreach (var roomContract in local.Where(x => x.rc_id == rc.rc_id).SelectMany(x => x.RoomContracts).Where(r => !held.Contains(r.contract_id)))
+                    {
+                        var spo = roomContract.Contract.Spo;
+                        rc.ContractEx.AddRange(roomContract.Prices.Select(p => new ContractEx
+                        {
+                            contract_id = roomContract.contract_id,
+                            rc_id = rc.rc_id,
+                            hotel_id = hotel.hotel_id,
+                            AppSettingsId = _appSettings.id,
+                            RoomCategoryEx = rc,
+                            startseason = roomContract.startseason,
+                            endseason = roomContract.endseason,
+                            price = p.price,
+                            HPlacement = p.HPlacement,
+                            adult = p.adult,
+                            child = p.child,
+                            child_abf = p.child_abf,
+                            child_exb = p.child_exb,
+                            adult_exb = p.adult_exb,
+                            breakfast_included = p.GetBreakfast(),
+                            lunch_adult = p.lunch_adult,
+                            lunch_child = p.lunch_child,
+                            dinner_adult = p.dinner_adult,
+                            dinner_child = p.dinner_child,
+                            exb_adult = p.exb_adult,
+                            exb_child = p.exb_child,
+                            breakfast_adult = p.breakfast_adult,
+                            breakfast_child = p.breakfast_child,
+                            spoExs = spo == null ? null : new spoEx
+                            {
+                                MINSTAYNIGHT = spo.MINSTAYNIGHT,
+                                NONREFUNDABLE = spo.NONREFUNDABLE,
+                                STRICTDATES = spo.STRICTDATES,
+                                BOOKINGINADVANCETERM = spo.BOOKINGINADVANCETERM,
+                                BOOKINGPERIODSTART = spo.BOOKINGPERIODSTART,
+                                BOOKINGPERIODEND = spo.BOOKINGPERIODEND,
+                                SPO_KIND = spo.SPO_KIND
+                            }
+                        }));
+                    }
+                }
+                hotel.RoomCategoryEx = categories;
+            }
         }
 
         /// <summary>
@@ -608,6 +672,9 @@ namespace QuaneTia
                 }
                 if (gethotels)
                 {
+                    // The worker replaces the hotels' room categories, so no older copy stays
+                    // tracked for UpdateCityEx to clash with.
+                    _context.ChangeTracker.Clear();
                     BackgroundWorker worker = new BackgroundWorker() { WorkerReportsProgress = true };
                     worker.DoWork += worker_DoWork;
                     worker.ProgressChanged += worker_ProgressChanged;

@@ -149,9 +149,10 @@ namespace QuaneTia
             {
                 // Update marks each city, and every keyed entity reachable from it, as modified.
                 // One click therefore writes the whole loaded graph together with the upload
-                // settings.
+                // settings, which only MASTER has.
                 _context.CitiesEx.UpdateRange(CityEx);
-                _context.UploadSettings.Update(_uploadSettings);
+                if (_uploadSettings != null)
+                    _context.UploadSettings.Update(_uploadSettings);
                 await _context.SaveChangesAsync();
                 _context.ChangeTracker.Clear();
             }

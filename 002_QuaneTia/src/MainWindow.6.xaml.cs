@@ -276,7 +276,13 @@ namespace QuaneTia
                                                                     // The spoExs navigation is loaded explicitly so the
                                                                     // copy at the next step receives it. rr.spoExs
                                                                     // refers to the same object as con.spoExs, not to a
-                                                                    // duplicate.
+                                                                    // duplicate. A line stored and let go by the tracker
+                                                                    // is attached first, as a navigation of an untracked
+                                                                    // entity can't be loaded.
+                                                                    if (_context.Entry(con).State == EntityState.Detached)
+                                                                    {
+                                                                        _context.Attach(con);
+                                                                    }
                                                                     var collection = _context.Entry(con)
                                                                     .Reference(x => x.spoExs);
                                                                     if (!collection.IsLoaded)
@@ -534,7 +540,8 @@ namespace QuaneTia
             }
             await _context.SaveChangesAsync();
             _context.ChangeTracker.Clear();
-            hplacementViewSource.View.Refresh();
+            // View is null until «Загрузить» has set the placements' source.
+            hplacementViewSource.View?.Refresh();
 
         }
 

@@ -408,8 +408,9 @@ namespace QuaneTia
                 if (data != null)
                 {
                     // partner_id comes from the stored row for the current settings id, with
-                    // RoomCategoryEx.HotelEx included so the hotel is read in the same query.
-                    var dataBF = await _context.ContractEx.Include(c => c.RoomCategoryEx.HotelEx).FirstOrDefaultAsync(x => x.AppSettingsId == _appSettings.id && x.contract_id == data.contract_id);
+                    // RoomCategoryEx.HotelEx included so the hotel is read in the same query. It
+                    // isn't tracked, so saving or exporting the shown lines doesn't clash with it.
+                    var dataBF = await _context.ContractEx.AsNoTracking().Include(c => c.RoomCategoryEx.HotelEx).FirstOrDefaultAsync(x => x.AppSettingsId == _appSettings.id && x.contract_id == data.contract_id);
 
                     if (dataBF != null && dataBF.RoomCategoryEx != null && dataBF.RoomCategoryEx.HotelEx != null)
                     {
