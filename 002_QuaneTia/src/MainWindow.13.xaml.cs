@@ -328,7 +328,7 @@ public partial class MainWindow : Window
                                 return; 
                             }
 
-                            if (x.Spo != null)
+                            if (x.Spo != null && c.Spo != null)
                             {
                                 x.Spo.MINSTAYNIGHT = c.Spo.MINSTAYNIGHT;
                                 x.Spo.NONREFUNDABLE = c.Spo.NONREFUNDABLE;
@@ -347,6 +347,8 @@ public partial class MainWindow : Window
                                 x.Spo.BOOKINGCODE = c.Spo.BOOKINGCODE;
                             }
 
+                            lock (x)
+                            {
                             if (x.Surcharges.Any() && !c.Surcharges.Any())
                             {
                                 //нужно очистить 
@@ -387,6 +389,7 @@ public partial class MainWindow : Window
                                     }
 
                                 }
+                            }
                             }
                         });
 
