@@ -40,9 +40,9 @@ namespace QuaneTia
     {
         private bool UpdateToken()
         {
-            // A new login from the saved file is tried when _tokenStart is earlier than 22 hours
-            // from now or a token is already held. Otherwise it returns true with no request.
-            if ((_tokenStart < DateTime.Now.AddHours(22)) || !string.IsNullOrEmpty(_token))
+            // A new login from the saved file is tried when _tokenStart is more than 22 hours
+            // ago or no token is held. Otherwise it returns true with no request.
+            if ((_tokenStart < DateTime.Now.AddHours(-22)) || string.IsNullOrEmpty(_token))
             {
                 var currentDirectory = System.Environment.CurrentDirectory;
                 if (System.IO.File.Exists(currentDirectory + "\\Jaldalix.Settings"))
