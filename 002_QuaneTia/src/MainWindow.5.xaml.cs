@@ -265,7 +265,7 @@ namespace QuaneTia
                     }
                 }
                 // Ordinary is added even when no contract uses it.
-                if (ispoSpos.FirstOrDefault(c => c.AppSettingsId == _appSettings.id && c.Name == "Ordinary") == null)
+                if (_context.spoTypes.FirstOrDefault(c => c.AppSettingsId == _appSettings.id && c.Name == "Ordinary") == null)
                 {
                     _context.spoTypes.Add(new spoType { AppSettingsId = _appSettings.id, Name = "Ordinary", partner_id = 0 });
                     _context.SaveChanges();
@@ -305,7 +305,7 @@ namespace QuaneTia
                             db.ChangeTracker.Clear();
                         }
                     }
-                    if (ispo.FirstOrDefault(c => c.AppSettingsId == _appSettings.id && c.Name == "Ordinary") == null)
+                    if (await db.spoTypes.FirstOrDefaultAsync(c => c.AppSettingsId == _appSettings.id && c.Name == "Ordinary") == null)
                     {
                         db.spoTypes.Add(new spoType { AppSettingsId = _appSettings.id, Name = "Ordinary", partner_id = 0 });
                         await db.SaveChangesAsync();
