@@ -335,6 +335,10 @@ namespace QuaneTia
             foreach (CityEx ce in CityEx)
             {
                 ce.isLoad = false;
+                foreach (HotelEx hotel in ce.Hotels)
+                {
+                    hotel.isLoad = false;
+                }
             }
             cityExViewSource.View.Refresh();
         }
@@ -527,6 +531,7 @@ namespace QuaneTia
             catch (Exception exc)
             {
                 reloadsamoOtrher.Visibility = System.Windows.Visibility.Visible;
+                applyhpl.Visibility = System.Windows.Visibility.Visible;
                 MessageBox.Show($"Ошибка: {exc.Message}", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
@@ -654,6 +659,11 @@ namespace QuaneTia
             tosamo.IsEnabled = true;
             IsLoadingHotels = false;
             citiesViewSource.View.Refresh();
+            if (e.Error != null)
+            {
+                MessageBox.Show($"Ошибка: {e.Error.Message}", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             MessageBox.Show($"Данные обновлены. \n Cреднее время обновления 1 отлеля: {averageHotelTime:N2}мин.", "Обновление", MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
