@@ -353,7 +353,7 @@ public partial class MainWindow : Window
     }
     private async Task<bool> SetToken()
     {
-        if(_tokenStart<DateTime.Now.AddHours(12) || !string.IsNullOrEmpty(_token) ) { 
+        if(_tokenStart<DateTime.Now.AddHours(-12) || string.IsNullOrEmpty(_token) ) { 
             string path = System.Environment.CurrentDirectory;
             if (File.Exists(path + "\\Jaldalix.Settings"))
             {
