@@ -1,4 +1,5 @@
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
@@ -65,6 +66,17 @@ public class MigrationTests
             case AddForeignKeyOperation f: Add(f.Table, f.Name, f.Columns, f.PrincipalTable); break;
             case DropIndexOperation i: Drop(i.Table!, i.Name); break;
             case DropForeignKeyOperation f: Drop(f.Table, f.Name); break;
+            case SqlOperation s:
+                // A data step names what must exist when it runs: "[T] a" makes a an alias of table T,
+                // "a.[c]" is a column of a's table and a bare "[c]" a column of a table the step names.
+                var alias = new Dictionary<string, string>();
+                foreach (Match m in Regex.Matches(s.Sql, @"\[(\w+)\] ?(\w*)"))
+                    if (tables.ContainsKey(m.Groups[1].Value)) alias[m.Groups[2].Value] = m.Groups[1].Value;
+                foreach (Match m in Regex.Matches(s.Sql, @"(?:(\w+)\.)?\[(\w+)\]"))
+                    if (!tables.ContainsKey(m.Groups[2].Value))
+                        Assert.True(m.Groups[1].Success ? Columns(alias[m.Groups[1].Value]).Contains(m.Groups[2].Value)
+                            : alias.Values.Any(a => tables[a].Contains(m.Groups[2].Value)), "no column " + m.Value);
+                break;
             default: Assert.Fail("not replayed: " + op.GetType().Name); break;
         }
     }

@@ -12,31 +12,13 @@ namespace QuaneTia.Migrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
-            // Up drops the four columns from Contracts before it adds them to RoomContracts, and
-            // no step copies the values across. Whatever Contracts held in TimeStamp, endseason,
-            // season_id and startseason is gone once this runs. Every existing RoomContracts row
-            // gets the defaults set below until the application writes new values. Because Up only
-            // drops columns on one table and adds them on another, the order between the two
-            // groups has no effect on the result. The Migration attribute id is what EF records in
+            // Up adds the four columns to RoomContracts, copies TimeStamp, endseason, season_id
+            // and startseason from each row's Contract, and only then drops the columns from
+            // Contracts. The defaults set below only fill rows until the copy runs. The copy must
+            // run after the adds and before the drops. The Migration attribute id is what EF records in
             // its history table and uses to sort migrations, so changing the id makes EF treat
             // this as a migration that has not been applied. The class name can change without
             // that effect.
-            migrationBuilder.DropColumn(
-                name: "TimeStamp",
-                table: "Contracts");
-
-            migrationBuilder.DropColumn(
-                name: "endseason",
-                table: "Contracts");
-
-            migrationBuilder.DropColumn(
-                name: "season_id",
-                table: "Contracts");
-
-            migrationBuilder.DropColumn(
-                name: "startseason",
-                table: "Contracts");
-
             // Existing rows need a value because the column is non-nullable, so they all start at
             // 0. The literal is 0L so that the boxed default is a long and matches the bigint
             // column and the long CLR type.
@@ -49,8 +31,8 @@ namespace QuaneTia.Migrations
 
             // Non-nullable datetime2 with default DateTime(1,1,1), which is 0001-01-01 00:00:00.
             // That is the lowest value datetime2 accepts. The older datetime type starts at
-            // 1753-01-01 and would reject this default. Code that reads endseason has to treat
-            // 0001-01-01 as "never set" for rows that existed before this migration.
+            // 1753-01-01 and would reject this default. The copy below then replaces it with the
+            // contract's value.
             migrationBuilder.AddColumn<DateTime>(
                 name: "endseason",
                 table: "RoomContracts",
@@ -58,7 +40,7 @@ namespace QuaneTia.Migrations
                 nullable: false,
                 defaultValue: new DateTime(1, 1, 1, 0, 0, 0, 0, DateTimeKind.Unspecified));
 
-            // Existing RoomContracts rows get season_id 0. No foreign key is declared on this
+            // Existing RoomContracts rows get season_id 0 until the copy below. No foreign key is declared on this
             // column, so 0 is stored and not checked against any table.
             migrationBuilder.AddColumn<int>(
                 name: "season_id",
@@ -67,22 +49,41 @@ namespace QuaneTia.Migrations
                 nullable: false,
                 defaultValue: 0);
 
-            // Same default as endseason. On old rows, startseason and endseason are both
-            // 0001-01-01, so each of those rows has a season that starts and ends on the same
-            // moment.
+            // Same default as endseason. The copy below replaces it with the contract's value.
             migrationBuilder.AddColumn<DateTime>(
                 name: "startseason",
                 table: "RoomContracts",
                 type: "datetime2",
                 nullable: false,
                 defaultValue: new DateTime(1, 1, 1, 0, 0, 0, 0, DateTimeKind.Unspecified));
+
+            migrationBuilder.Sql(
+                "UPDATE rc SET rc.[TimeStamp] = c.[TimeStamp], rc.[endseason] = c.[endseason], " +
+                "rc.[season_id] = c.[season_id], rc.[startseason] = c.[startseason] " +
+                "FROM [RoomContracts] rc INNER JOIN [Contracts] c ON c.[contract_id] = rc.[contract_id];");
+
+            migrationBuilder.DropColumn(
+                name: "TimeStamp",
+                table: "Contracts");
+
+            migrationBuilder.DropColumn(
+                name: "endseason",
+                table: "Contracts");
+
+            migrationBuilder.DropColumn(
+                name: "season_id",
+                table: "Contracts");
+
+            migrationBuilder.DropColumn(
+                name: "startseason",
+                table: "Contracts");
         }
 
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
             // Down mirrors Up in reverse. It drops the RoomContracts copies first and then
-            // recreates the columns on Contracts. Values in RoomContracts are lost here as well,
+            // recreates the columns on Contracts. Values in RoomContracts are lost here,
             // and Contracts gets 0 and 0001-01-01 again. Running Up and then Down does not restore
             // the original contract data.
             migrationBuilder.DropColumn(
