@@ -83,14 +83,16 @@ namespace QuaneTia.Migrations
                 name: "IX_Surcharges_contract_id",
                 table: "Surcharges");
 
-            // Existing rows get 0 here, and the constraint added below is checked against that
-            // value.
+            // Existing rows get 0 here and then take their contract_id value, which the constraint
+            // added below is checked against.
             migrationBuilder.AddColumn<int>(
                 name: "Contaractcontract_id",
                 table: "Surcharges",
                 type: "int",
                 nullable: false,
                 defaultValue: 0);
+
+            migrationBuilder.Sql("UPDATE [Surcharges] SET [Contaractcontract_id] = [contract_id]");
 
             migrationBuilder.CreateIndex(
                 name: "IX_Surcharges_Contaractcontract_id",
