@@ -160,7 +160,7 @@ namespace QuaneTia
                             command.Parameters["@complete"].Value = 1;
                             // Only spotype 3 stores nights_till, taken from maxlentour. Every
                             // other type stores NULL.
-                            command.Parameters["@nights_till"].Value = (R.spotype == 3) ? R.maxlentour : (object)DBNull.Value;
+                            command.Parameters["@nights_till"].Value = (R.spotype == 3) ? (R.maxlentour ?? (object)DBNull.Value) : DBNull.Value;
                             // False is stored as NULL, not 0.
                             command.Parameters["@addcontract"].Value = R.addcontract ? 1 : (object)DBNull.Value;
                             // Every record gets this same fixed value here and in rspotype, rspos
