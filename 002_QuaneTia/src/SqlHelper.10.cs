@@ -313,8 +313,8 @@ namespace QuaneTia
                     "Where [AC_AGEFROM] = @AC_AGEFROM AND " +
                     "[AC_AGETO] = @AC_AGETO AND [AC_NADMAIN] = @AC_NADMAIN AND " +
                     "[AC_NCHMAIN] = @AC_NCHMAIN;", _connection);
-                selectCommand.Parameters.AddWithValue("@AC_AGEFROM", min);
-                selectCommand.Parameters.AddWithValue("@AC_AGETO", max);
+                selectCommand.Parameters.AddWithValue("@AC_AGEFROM", Convert.ToInt32(min));
+                selectCommand.Parameters.AddWithValue("@AC_AGETO", Convert.ToInt32(max));
                 // Adults are counted as adult plus adult_exb, and children as child plus child_abf
                 // plus child_exb. The insert below stores the same totals, so a later lookup finds
                 // the new row. For example, 2 adults and 1 extra-bed adult give 3.
@@ -337,7 +337,8 @@ namespace QuaneTia
                     if (dg.Rows.Count > 0)
                     {
                         var row_ = dg.Rows[0];
-                        rrm_key = int.Parse(row_[0].ToString());
+                        if (!string.IsNullOrEmpty(row_[0].ToString()))
+                            rrm_key = int.Parse(row_[0].ToString());
                     }
                     string instruction = "INSERT INTO [dbo].[Accmdmentype](AC_KEY,AC_CODE,AC_NAME,AC_MAIN,AC_AGEFROM,AC_AGETO,AC_UPDATEDATE," +
                         "AC_NAMELAT,AC_PERROOM,AC_NADMAIN,AC_NCHMAIN,AC_NADEXTRA,AC_NCHEXTRA,AC_NRealPlaces,AC_NMenExBed,AC_ChAgeMain) VALUES" +
