@@ -44,7 +44,7 @@ namespace QuaneTia
                     // The alias is the first three letters of the name in upper case, so "Grand"
                     // gives "GRA".
                     cmd.Parameters.AddWithValue("@alias", hotel.hotelname.Substring(0, 3).ToUpper());
-                    cmd.Parameters.AddWithValue("@minage", hotel.child_minage == null ? 0 : 0);
+                    cmd.Parameters.AddWithValue("@minage", hotel.child_minage ?? 0);
                     cmd.Parameters.AddWithValue("@printtype", 2);
                     cmd.Parameters.AddWithValue("@currency", settings.currencyId);
                     cmd.Parameters.AddWithValue("@isarchive", 0);
@@ -176,9 +176,9 @@ namespace QuaneTia
                 await _connection.OpenAsync();
             }
             // This takes the first currency whose alias, lname or name matches any of the three
-            // patterns. Any lname that contains "US" counts as a match. USD is inserted only when
+            // patterns. Any lname that contains "US Dollar" counts as a match. USD is inserted only when
             // no row matches.
-            SqlDataAdapter adapter = new SqlDataAdapter(new SqlCommand("Select TOP 1 * from [currency] Where [alias] ='USD' OR [lname] like '%US%' or [name] like '%США%' ", _connection));
+            SqlDataAdapter adapter = new SqlDataAdapter(new SqlCommand("Select TOP 1 * from [currency] Where [alias] ='USD' OR [lname] like '%US Dollar%' or [name] like '%США%' ", _connection));
             DataTable dataTable = new DataTable();
             adapter.Fill(dataTable);
             if (dataTable.Rows.Count > 0)
