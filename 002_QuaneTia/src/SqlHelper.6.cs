@@ -294,7 +294,7 @@ namespace QuaneTia
                             cmd.Parameters.AddWithValue("@nights", 1);
                             cmd.Parameters.AddWithValue("@complete", 1);
                             cmd.Parameters.AddWithValue("@currency", settings.currencyId);
-                            cmd.Parameters.AddWithValue("@meal", settings.mealId);
+                            cmd.Parameters.AddWithValue("@meal", contract.PansionId ?? settings.mealId);
                             cmd.Parameters.AddWithValue("@spotype", sptype.partner_id);
                             cmd.Parameters.AddWithValue("@spos", cspo);
                             // The booking-period dates come from the SPO, so this branch needs
@@ -375,7 +375,7 @@ namespace QuaneTia
                                 cmd.Parameters.AddWithValue("@nights", 1);
                                 cmd.Parameters.AddWithValue("@complete", 1);
                                 cmd.Parameters.AddWithValue("@currency", settings.currencyId);
-                                cmd.Parameters.AddWithValue("@meal", settings.mealId);
+                                cmd.Parameters.AddWithValue("@meal", contract.PansionId ?? settings.mealId);
                                 // Plain contract prices always use spotype 1, the same value the
                                 // search above matches on.
                                 cmd.Parameters.AddWithValue("@spotype", 1);
