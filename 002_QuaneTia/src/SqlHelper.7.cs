@@ -190,8 +190,8 @@ namespace QuaneTia
 
             int? rcost = 0;
 
-            // The lookup filters on the HR_KEY, hotelId and offer.regime arguments, while both
-            // inserts write offer.CO_HRKEY, offer.CO_PartnerKey and offer.CO_REGIME. A later call finds
+            // The lookup filters on the HR_KEY, hotelId and offer.regime arguments, while the
+            // insert writes offer.CO_HRKEY, offer.CO_PartnerKey and offer.CO_REGIME. A later call finds
             // the row only when the caller sets these pairs to the same values.
             using (SqlCommand subcmd = new SqlCommand("Select [CO_KEY] from [dbo].[tbl_CostOffers]" +
                 " Where [CO_HRKEY] = @HR_KEY and [CO_PRKEY] = @hotelId and [CO_REGIME] = @regime and [CO_MAXAGE] = @max and [CO_MINAGE] = @min and [CO_CHECKIN] = @checkin and [CO_CHECKOUT] = @checkout and [CO_RATE] = 1 and [CO_SUBCODE1] = @cntrkey and [CO_RPRICE3] IS NOT NULL;", _connection))
@@ -213,55 +213,10 @@ namespace QuaneTia
                 rcost = Convert.ToInt32(subcmd.ExecuteScalar());
             }
 
-            // A match does not stop the write. A new offer row is still inserted, and the existing
-            // offer's key is returned rather than the key of the row just added.
+            // A match stops the write, and the existing offer's key is returned.
             if (rcost != null && rcost > 0)
             {
-                int cstOff = (int) rcost;
-
-                using (SqlCommand cmd = new SqlCommand("INSERT INTO [dbo].[tbl_CostOffers]([CO_CNKEY], [CO_SVKEY], [CO_CODE], [CO_SUBCODE1], [CO_SUBCODE2], [CO_PRKEY], [CO_HRKEY], [CO_DATE], [CO_DATEEND], [CO_NMF],  [CO_NETTO], [CO_GLOBALNETTO], [CO_BRUTTO], [CO_GLOBALBRUTTO], [CO_DAILY], [CO_LONG],  [CO_ALL], [CO_PRICE],  [CO_EXCURSIONPROG], [CO_EXCURSIONCOMISS], [CO_STATUS], [CO_SPOPREQUEST], [CO_ALLOWINVOICE], [CO_MINAGE], [CO_MAXAGE], [CO_ONREQUEST], [CO_PAYMENTORDER], [CO_RELEASE], [CO_ISOUTDATED], [CO_ISCHANGED], [CO_DISCOUNT], [CO_REGIME], [CO_RPRICE3]) VALUES(@CO_CNKEY, @CO_SVKEY, @CO_CODE, @CO_SUBCODE1, @CO_SUBCODE2, @CO_PRKEY, @CO_HRKEY, @CO_DATE, @CO_DATEEND, @CO_NMF, @CO_NETTO, @CO_GLOBALNETTO, @CO_BRUTTO, @CO_GLOBALBRUTTO, @CO_DAILY, @CO_LONG, @CO_ALL, @CO_PRICE, @CO_EXCURSIONPROG, @CO_EXCURSIONCOMISS, @CO_STATUS, @CO_SPOPREQUEST, @CO_ALLOWINVOICE, @CO_MINAGE, @CO_MAXAGE, @CO_ONREQUEST, @CO_PAYMENTORDER, @CO_RELEASE, @CO_ISOUTDATED, @CO_ISCHANGED, @CO_DISCOUNT, @CO_REGIME, @CO_RPRICE3)", _connection))
-                {
-                    cmd.Parameters.AddWithValue("@CO_CNKEY", offer.CO_CNKEY);
-                    cmd.Parameters.AddWithValue("@CO_SVKEY", offer.CO_SVKey);
-                    cmd.Parameters.AddWithValue("@CO_CODE", offer.CO_Code);
-                    cmd.Parameters.AddWithValue("@CO_SUBCODE1", contract.contract_id);
-                    cmd.Parameters.AddWithValue("@CO_SUBCODE2", DBNull.Value);
-                    cmd.Parameters.AddWithValue("@CO_PRKEY", offer.CO_PartnerKey);
-                    cmd.Parameters.AddWithValue("@CO_HRKEY", offer.CO_HRKEY);
-                    cmd.Parameters.AddWithValue("@CO_DATE", offer.date.ToString("dd.MM.yyyy"));
-                    cmd.Parameters.AddWithValue("@CO_DATEEND", offer.dateend.ToString("dd.MM.yyyy")); //End DateTime
-                    cmd.Parameters.AddWithValue("@CO_NMF", offer.NMF);
-                    cmd.Parameters.AddWithValue("@CO_NETTO", offer.RPRICE3);
-                    cmd.Parameters.AddWithValue("@CO_GLOBALNETTO", offer.RPRICE3);
-                    cmd.Parameters.AddWithValue("@CO_BRUTTO", offer.BRUTTO);
-                    cmd.Parameters.AddWithValue("@CO_GLOBALBRUTTO", offer.GLOBALBRUTTO);
-                    cmd.Parameters.AddWithValue("@CO_DAILY", offer.DAILY); //Optional
-                    cmd.Parameters.AddWithValue("@CO_LONG", offer.LONG); //Nights
-                    cmd.Parameters.AddWithValue("@CO_ALL", offer.ALL); //Nights
-                    cmd.Parameters.AddWithValue("@CO_PRICE", "$");
-                    cmd.Parameters.AddWithValue("@CO_EXCURSIONPROG", DBNull.Value);
-                    cmd.Parameters.AddWithValue("@CO_EXCURSIONCOMISS", DBNull.Value);
-                    cmd.Parameters.AddWithValue("@CO_STATUS", DBNull.Value);
-                    cmd.Parameters.AddWithValue("@CO_SPOPREQUEST", DBNull.Value);
-                    cmd.Parameters.AddWithValue("@CO_ALLOWINVOICE", true);
-                    cmd.Parameters.AddWithValue("@CO_MINAGE", min);
-                    cmd.Parameters.AddWithValue("@CO_MAXAGE", max);
-                    cmd.Parameters.AddWithValue("@CO_ONREQUEST", DBNull.Value);
-                    cmd.Parameters.AddWithValue("@CO_PAYMENTORDER", DBNull.Value);
-                    cmd.Parameters.AddWithValue("@CO_RELEASE", true);
-                    cmd.Parameters.AddWithValue("@CO_ISOUTDATED", true);
-                    cmd.Parameters.AddWithValue("@CO_ISCHANGED", true);
-                    cmd.Parameters.AddWithValue("@CO_DISCOUNT", 1);
-                    cmd.Parameters.AddWithValue("@CO_REGIME", offer.CO_REGIME); //Оплата                    
-                    cmd.Parameters.AddWithValue("@CO_RPRICE3", offer.RPRICE3);
-
-                    // If the insert reports no affected rows, control falls through and the method
-                    // returns null.
-                    if (cmd.ExecuteNonQuery() > 0)
-                    {
-                        return cstOff;
-                    }
-                }
+                return (int) rcost;
             }
             else
             {
@@ -324,45 +279,38 @@ namespace QuaneTia
                     
                     foreach (Models.tbl_cost srv in tbl)
                     {
-                        // A failing row is skipped without any record, and the loop continues. The
-                        // remaining rows are still completed, so true is returned even if every
-                        // row failed.
-                        try
-                        {
-                            SqlCommand cmd = new SqlCommand(query, _connection);
-                            cmd.Parameters.AddWithValue("@CS_UPDDATE", srv.CS_UPDDATE);
-                            cmd.Parameters.AddWithValue("@CS_SVKEY", srv.CS_SVKEY);
-                            cmd.Parameters.AddWithValue("@CS_COID", srv.CS_COID);
-                            cmd.Parameters.AddWithValue("@CS_CODE", srv.CS_CODE);
-                            cmd.Parameters.AddWithValue("@CS_SUBCODE1", srv.CS_SUBCODE1);
-                            cmd.Parameters.AddWithValue("@CS_SUBCODE2", srv.CS_SUBCODE2);
-                            cmd.Parameters.AddWithValue("@CS_PRKEY", srv.CS_PRKEY);
-                            cmd.Parameters.AddWithValue("@CS_PKKEY", srv.CS_PKKEY);
-                            cmd.Parameters.AddWithValue("@CS_DATE", srv.CS_DATE);
-                            cmd.Parameters.AddWithValue("@CS_DATEEND", srv.CS_DATEEND);
-                            cmd.Parameters.AddWithValue("@CS_COSTNETTO", srv.CS_COSTNETTO);
-                            cmd.Parameters.AddWithValue("@CS_COST", srv.CS_COST);
-                            cmd.Parameters.AddWithValue("@CS_RATE", srv.CS_RATE);
-                            // These fixed values (creator 0, type 1, by-day 1, discount 1, user
-                            // "QuaneTia", null ages) are written identically by all three cost
-                            // writers. Change them together.
-                            cmd.Parameters.AddWithValue("@CS_CREATOR", 0);
-                            cmd.Parameters.AddWithValue("@CS_LONG", srv.CS_LONG);
-                            cmd.Parameters.AddWithValue("@CS_LONGMIN", srv.CS_LONGMIN);
-                            cmd.Parameters.AddWithValue("@CS_TYPE", 1);
-                            cmd.Parameters.AddWithValue("@CS_BYDAY", 1);
-                            cmd.Parameters.AddWithValue("@CS_UPDUSER", "QuaneTia");
-                            cmd.Parameters.AddWithValue("@CS_AgeMin", DBNull.Value);
-                            cmd.Parameters.AddWithValue("@CS_AgeMax", DBNull.Value);
-                            cmd.Parameters.AddWithValue("@CS_DISCOUNT", 1);
-                            cmd.Parameters.AddWithValue("@cs_DateSellBeg", (srv.cs_DateSellBeg == null) ? DBNull.Value : srv.cs_DateSellBeg);
-                            cmd.Parameters.AddWithValue("@cs_DateSellEnd", (srv.cs_DateSellEnd == null) ? DBNull.Value : srv.cs_DateSellEnd);
+                        // A failing row ends the loop. The scope is not completed, and false is
+                        // returned.
+                        SqlCommand cmd = new SqlCommand(query, _connection);
+                        cmd.Parameters.AddWithValue("@CS_UPDDATE", srv.CS_UPDDATE);
+                        cmd.Parameters.AddWithValue("@CS_SVKEY", srv.CS_SVKEY);
+                        cmd.Parameters.AddWithValue("@CS_COID", srv.CS_COID);
+                        cmd.Parameters.AddWithValue("@CS_CODE", srv.CS_CODE);
+                        cmd.Parameters.AddWithValue("@CS_SUBCODE1", srv.CS_SUBCODE1);
+                        cmd.Parameters.AddWithValue("@CS_SUBCODE2", srv.CS_SUBCODE2);
+                        cmd.Parameters.AddWithValue("@CS_PRKEY", srv.CS_PRKEY);
+                        cmd.Parameters.AddWithValue("@CS_PKKEY", srv.CS_PKKEY);
+                        cmd.Parameters.AddWithValue("@CS_DATE", srv.CS_DATE);
+                        cmd.Parameters.AddWithValue("@CS_DATEEND", srv.CS_DATEEND);
+                        cmd.Parameters.AddWithValue("@CS_COSTNETTO", srv.CS_COSTNETTO);
+                        cmd.Parameters.AddWithValue("@CS_COST", srv.CS_COST);
+                        cmd.Parameters.AddWithValue("@CS_RATE", srv.CS_RATE);
+                        // These fixed values (creator 0, type 1, by-day 1, discount 1, user
+                        // "QuaneTia", null ages) are written identically by all three cost
+                        // writers. Change them together.
+                        cmd.Parameters.AddWithValue("@CS_CREATOR", 0);
+                        cmd.Parameters.AddWithValue("@CS_LONG", srv.CS_LONG);
+                        cmd.Parameters.AddWithValue("@CS_LONGMIN", srv.CS_LONGMIN);
+                        cmd.Parameters.AddWithValue("@CS_TYPE", 1);
+                        cmd.Parameters.AddWithValue("@CS_BYDAY", 1);
+                        cmd.Parameters.AddWithValue("@CS_UPDUSER", "QuaneTia");
+                        cmd.Parameters.AddWithValue("@CS_AgeMin", DBNull.Value);
+                        cmd.Parameters.AddWithValue("@CS_AgeMax", DBNull.Value);
+                        cmd.Parameters.AddWithValue("@CS_DISCOUNT", 1);
+                        cmd.Parameters.AddWithValue("@cs_DateSellBeg", (srv.cs_DateSellBeg == null) ? DBNull.Value : srv.cs_DateSellBeg);
+                        cmd.Parameters.AddWithValue("@cs_DateSellEnd", (srv.cs_DateSellEnd == null) ? DBNull.Value : srv.cs_DateSellEnd);
 
-                            cmd.ExecuteNonQuery();
-                        }
-                        catch
-                        {
-                        }
+                        cmd.ExecuteNonQuery();
                     }
 
                     trn.Complete();
@@ -371,8 +319,8 @@ namespace QuaneTia
             }
             catch
             {
-                // False means the scope itself failed, for example on Complete or dispose.
-                // Row-level failures never reach this point.
+                // False means a row insert failed or the scope itself failed, for example on
+                // Complete or dispose.
                 return false;
             }
         }
