@@ -240,6 +240,7 @@ namespace QuaneTia
 		public async Task<bool> AddBnAction(CostOffer _offer, Contract bn, int coId, string name)
 		{
 			bool response = true;
+			int pdKey = 0;
 
 			if (string.IsNullOrEmpty(bn.Spo.BonusNote))
 				return true;
@@ -247,7 +248,8 @@ namespace QuaneTia
 			string queryMasterSpecial = @"INSERT INTO [dbo].[PartnerDescriptions] 
 						(PD_PartnerKey, PD_KeyValue, PD_Description, PD_Note, PD_Type, PD_InSearch, PD_Version) 
 						VALUES 
-						(@PD_PartnerKey, @PD_KeyValue, @PD_Description, @PD_Note, @PD_Type, @PD_InSearch, @PD_Version);";
+						(@PD_PartnerKey, @PD_KeyValue, @PD_Description, @PD_Note, @PD_Type, @PD_InSearch, @PD_Version);
+						SELECT SCOPE_IDENTITY();";
 
 			using (SqlCommand cmd = new SqlCommand(queryMasterSpecial, _connection))
 			{
@@ -259,9 +261,11 @@ namespace QuaneTia
 				cmd.Parameters.AddWithValue("@PD_InSearch", true);
 				cmd.Parameters.AddWithValue("@PD_Version", 1);
 
-				int result = await cmd.ExecuteNonQueryAsync();
-				if (result == 0)
+				object pdId = await cmd.ExecuteScalarAsync();
+				if (pdId == null || pdId == DBNull.Value)
 					response = false;
+				else
+					pdKey = Convert.ToInt32(pdId);
 			}
 
 			// CreateSnSH throws on malformed bn text, and at that point the PartnerDescriptions
@@ -279,7 +283,7 @@ namespace QuaneTia
 			using (SqlCommand cmd = new SqlCommand(queryMasterSpecialRef, _connection))
 			{
 
-				cmd.Parameters.AddWithValue("@PSR_PDKEY", 1);
+				cmd.Parameters.AddWithValue("@PSR_PDKEY", pdKey);
 				cmd.Parameters.AddWithValue("@PSR_Version", 1);
 				cmd.Parameters.AddWithValue("@PSR_CostOfferKey", coId);
 				cmd.Parameters.AddWithValue("@PSR_StateKey", 1);
