@@ -364,8 +364,8 @@ namespace QuaneTia
                 command.Parameters.AddWithValue("@adult", contract.adult);
                 command.Parameters.AddWithValue("@child", contract.child);
                 command.Parameters.AddWithValue("@infant", 0);
-                command.Parameters.AddWithValue("@age1min", hotel.child_minage == null ? 0 : 0);
-                command.Parameters.AddWithValue("@age1max", hotel.child_maxage == null ? 0 : 0);
+                command.Parameters.AddWithValue("@age1min", hotel.child_minage ?? 0);
+                command.Parameters.AddWithValue("@age1max", hotel.child_maxage ?? 0);
                 command.Parameters.AddWithValue("@author", rootId);
                 command.Parameters.AddWithValue("@iuser", rootId);
                 command.Parameters.AddWithValue("@mainbedchild", 1);
@@ -411,7 +411,7 @@ namespace QuaneTia
                 // Same three-letter upper-case alias as towns, e.g. "Sunrise Villa" gives "SUN";
                 // the hotel name needs at least three characters.
                 command.Parameters.AddWithValue("@alias", hotel.hotelname.Substring(0, 3).ToUpper());
-                command.Parameters.AddWithValue("@minage", hotel.child_minage == null ? 0 : 0);
+                command.Parameters.AddWithValue("@minage", hotel.child_minage ?? 0);
                 command.Parameters.AddWithValue("@printtype", 2);
                 command.Parameters.AddWithValue("@currency", currId);
                 command.Parameters.AddWithValue("@isarchive", 0);
