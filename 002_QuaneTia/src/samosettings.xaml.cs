@@ -33,6 +33,8 @@ namespace QuaneTia
         private int tickerpr;
         private bool tickdirect = true;
         AppDbContext? _context;
+        BackgroundWorker? _worker;
+        bool _closed;
         CollectionViewSource hotelsViewSource;
         CollectionViewSource placementViewSource;
         public SamoSettings(AppSettings appSettings, SSettings settings, Country country)
@@ -228,6 +230,11 @@ namespace QuaneTia
             // every hotel succeeded.
             Start.IsEnabled = true;
             MessageBox.Show("Данные обновлены", "Обновление", MessageBoxButton.OK, MessageBoxImage.Information);
+            if (_closed && _context != null)
+            {
+                _context.Dispose();
+                _context = null;
+            }
         }
         /// <summary>
         /// Drops digits only when the name has '*': "4*" becomes "*".
@@ -273,6 +280,7 @@ namespace QuaneTia
             // time.
             Start.IsEnabled = false;
             BackgroundWorker worker = new BackgroundWorker();
+            _worker = worker;
             worker.WorkerReportsProgress = true;
             worker.DoWork += worker_DoWork;
             worker.ProgressChanged += worker_ProgressChanged;
@@ -286,6 +294,10 @@ namespace QuaneTia
 
 
                 progressTickers?.Stop();
+
+                _closed = true;
+                if (_worker != null && _worker.IsBusy)
+                    return;
 
                 if (_context != null)
 
