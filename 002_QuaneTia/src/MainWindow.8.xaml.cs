@@ -202,6 +202,11 @@ namespace QuaneTia
             citiesViewSource.View.Refresh();
             updateHotels.IsEnabled = true;
             Settings.IsEnabled = true;
+            if (e.Error != null)
+            {
+                MessageBox.Show($"Ошибка: {e.Error.Message}", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             // averageHotelTime is shown in minutes with two decimals.
             MessageBox.Show("Данные обновлены. \n Cреднее время обновления 1 отлеля: " + averageHotelTime.ToString("N2") + "мин.", "Обновление", MessageBoxButton.OK, MessageBoxImage.Information);
         }
