@@ -45,13 +45,13 @@ namespace QuaneTia
                 }
 
                 // A new key is the current maximum plus one, so a maximum of 57 gives 58. On an
-                // empty Rooms table MAX returns NULL, the parse throws and the method returns 0.
+                // empty Rooms table MAX returns NULL and the first key is 1.
                 var adapter1 = new SqlDataAdapter("Select Max([RM_KEY]) from [dbo].[Rooms]", _connection);
 
                 dt = new DataTable();
                 adapter1.Fill(dt);
 
-                if (dt.Rows.Count > 0)
+                if (dt.Rows.Count > 0 && !string.IsNullOrEmpty(dt.Rows[0][0].ToString()))
                 {
                     doubleNumber = int.Parse(dt.Rows[0][0].ToString());
                 }

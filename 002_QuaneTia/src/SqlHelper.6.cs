@@ -439,7 +439,7 @@ namespace QuaneTia
             masdt = new DataTable();
             maxidadap.Fill(masdt);
             int currentId = 0;
-            if (masdt.Rows.Count > 0)
+            if (masdt.Rows.Count > 0 && !string.IsNullOrEmpty(masdt.Rows[0][0].ToString()))
             {
                 currentId = int.Parse(masdt.Rows[0][0].ToString());
             }
@@ -509,7 +509,7 @@ namespace QuaneTia
             masdt = new DataTable();
             maxidadap.Fill(masdt);
             int currentId = 0;
-            if (masdt.Rows.Count > 0)
+            if (masdt.Rows.Count > 0 && !string.IsNullOrEmpty(masdt.Rows[0][0].ToString()))
             {
                 currentId = int.Parse(masdt.Rows[0][0].ToString());
             }
