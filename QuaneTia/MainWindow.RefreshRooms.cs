@@ -115,14 +115,14 @@ namespace QuaneTia
                     i++;
                     // A hotel with no categories in the database is skipped. Its local categories
                     // are neither renamed nor removed, since this method never deletes.
-                    if (!roomsByHotel.TryGetValue(hotel.hotel_id, out var roomsFromUkraine))
+                    if (!roomsByHotel.TryGetValue(hotel.hotel_id, out var hotelRooms))
                         continue;
                     // The status text is refreshed only on every 10th hotel. The counter includes
                     // skipped hotels, so "Обработано 20/35" can show a hotel that had no rows.
                     if (infownd.IsVisible && i % 10 == 0)
                         infownd.infotxt.Text = $"Обработано {i}/{totalHotels}: {hotel.hotelname}...";
                     var existingRooms = existingCategoriesByHotel[hotel.hotel_id];
-                    foreach (var room in roomsFromUkraine)
+                    foreach (var room in hotelRooms)
                     {
                         if (existingRooms.TryGetValue(room.rc_id, out var existingCategory))
                         {

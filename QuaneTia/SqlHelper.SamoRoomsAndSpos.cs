@@ -35,13 +35,13 @@ namespace QuaneTia
                     _connection);
                 var dt = new DataTable();
                 adapter.Fill(dt);
-                var doubleNumber = 0;
+                var roomKey = 0;
                 // An existing room type with that capacity is reused, so repeated imports add no
                 // duplicates.
                 if (dt.Rows.Count > 0)
                 {
-                    doubleNumber = int.Parse(dt.Rows[0]["RM_KEY"].ToString());
-                    return doubleNumber;
+                    roomKey = int.Parse(dt.Rows[0]["RM_KEY"].ToString());
+                    return roomKey;
                 }
 
                 // A new key is the current maximum plus one, so a maximum of 57 gives 58. On an
@@ -53,13 +53,13 @@ namespace QuaneTia
 
                 if (dt.Rows.Count > 0 && !string.IsNullOrEmpty(dt.Rows[0][0].ToString()))
                 {
-                    doubleNumber = int.Parse(dt.Rows[0][0].ToString());
+                    roomKey = int.Parse(dt.Rows[0][0].ToString());
                 }
 
                 // The same name fills the code, name and Latin name, and RM_CREATOR is fixed at 0.
                 using var cmd = new SqlCommand("INSERT INTO [dbo].[Rooms](RM_KEY,RM_CODE,RM_NAME,RM_NAMELAT,RM_NPLACES,RM_CREATOR,RM_UPDATEDATE) VALUES(@RM_KEY,@RM_CODE,@RM_NAME,@RM_NAMELAT,@RM_NPLACES,@RM_CREATOR,@RM_UPDATEDATE)", _connection);
                 cmd.Parameters
-                    .AddWithValue("@RM_KEY", doubleNumber + 1);
+                    .AddWithValue("@RM_KEY", roomKey + 1);
                 cmd.Parameters
                     .AddWithValue("@RM_CODE", name);
                 cmd.Parameters
@@ -74,7 +74,7 @@ namespace QuaneTia
                     .AddWithValue("@RM_UPDATEDATE", DateTime.Now);
                 cmd.ExecuteNonQuery();
 
-                return doubleNumber + 1;
+                return roomKey + 1;
             }
             catch
             {
