@@ -349,47 +349,47 @@ public partial class MainWindow : Window
 
                             lock (x)
                             {
-                            if (x.Surcharges.Any() && !c.Surcharges.Any())
-                            {
-                                //нужно очистить 
-                                Parallel.ForEach(x.Surcharges, parallelOptions, sc => concurrentRemovSch.Add(sc));
-
-                                return;
-                            }
-                            if (!x.Surcharges.Any() && c.Surcharges.Any())
-                            {
-                                x.Surcharges.AddRange(c.Surcharges.Select(x => new Surcharg { contract_id = x.contract_id, enddate = x.enddate, startdate = x.startdate, price = x.price, name = x.name }).ToList());
-                                
-                                concurrentUpdContract.Add(x);
-                                return;//have new surcharges and dont have old (record changes)
-                            }
-                            if (x.Surcharges.Any() && c.Surcharges.Any())
-                            {
-                                //проверить все ли совпадает и удалить/добавить
-                                //check old shs and remove ansent
-                                if (x.Surcharges.Where(x => !c.Surcharges.Select(b => b.name).Contains(x.name)).ToList().Any())
+                                if (x.Surcharges.Any() && !c.Surcharges.Any())
                                 {
+                                    //нужно очистить 
                                     Parallel.ForEach(x.Surcharges, parallelOptions, sc => concurrentRemovSch.Add(sc));
-                                }
 
-                                //save new and update old
-                                foreach (var s in c.Surcharges)
+                                    return;
+                                }
+                                if (!x.Surcharges.Any() && c.Surcharges.Any())
                                 {
-                                    var oldS = x.Surcharges.FirstOrDefault(x => x.name == s.name);
-                                    if (oldS == null) 
-                                    { 
-                                        x.Surcharges.Add(new Surcharg { contract_id = s.contract_id, enddate = s.enddate, startdate = s.startdate, price = s.price, name = s.name });
-                                        concurrentUpdContract.Add(x); 
-                                        continue; 
-                                    }
-                                    if (s.price != oldS.price)
+                                    x.Surcharges.AddRange(c.Surcharges.Select(x => new Surcharg { contract_id = x.contract_id, enddate = x.enddate, startdate = x.startdate, price = x.price, name = x.name }).ToList());
+                                
+                                    concurrentUpdContract.Add(x);
+                                    return;//have new surcharges and dont have old (record changes)
+                                }
+                                if (x.Surcharges.Any() && c.Surcharges.Any())
+                                {
+                                    //проверить все ли совпадает и удалить/добавить
+                                    //check old shs and remove ansent
+                                    if (x.Surcharges.Where(x => !c.Surcharges.Select(b => b.name).Contains(x.name)).ToList().Any())
                                     {
-                                        oldS.price = s.price;
-                                        concurrentUpdContract.Add(x);
+                                        Parallel.ForEach(x.Surcharges, parallelOptions, sc => concurrentRemovSch.Add(sc));
                                     }
 
+                                    //save new and update old
+                                    foreach (var s in c.Surcharges)
+                                    {
+                                        var oldS = x.Surcharges.FirstOrDefault(x => x.name == s.name);
+                                        if (oldS == null) 
+                                        { 
+                                            x.Surcharges.Add(new Surcharg { contract_id = s.contract_id, enddate = s.enddate, startdate = s.startdate, price = s.price, name = s.name });
+                                            concurrentUpdContract.Add(x); 
+                                            continue; 
+                                        }
+                                        if (s.price != oldS.price)
+                                        {
+                                            oldS.price = s.price;
+                                            concurrentUpdContract.Add(x);
+                                        }
+
+                                    }
                                 }
-                            }
                             }
                         });
 
