@@ -326,7 +326,7 @@ namespace QuaneTia
                 {
                    if (_appSettings.PartnerName == "MASTER")
                    { 
-                       h.SaveMasterPaketAsync(_uploadSettings);
+                       h.SaveMasterPaket(_uploadSettings);
                         _context.UploadSettings.Update(_uploadSettings);
                         await _context.SaveChangesAsync();
                         _context.ChangeTracker.Clear();

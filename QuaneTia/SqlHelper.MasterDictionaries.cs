@@ -595,7 +595,7 @@ namespace QuaneTia
         /// Renames an existing package only. When no row has the given TL_KEY, nothing is written
         /// and nothing is created.
         /// </summary>
-        public void SaveMasterPaketAsync(UploadSettings data)
+        public void SaveMasterPaket(UploadSettings data)
         {
             SqlCommand selectCmd = new SqlCommand("Select TOP 1 *  from [dbo].[tbl_TurList]" +
                 " where [TL_KEY] = @TL_KEY;", _connection);
