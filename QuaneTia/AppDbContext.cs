@@ -167,6 +167,12 @@ public class AppDbContext : DbContext
         modelBuilder.Entity<RoomCategoryEx>().HasOne(b => b.HotelEx)
             .WithMany(a => a.RoomCategoryEx).OnDelete(DeleteBehavior.Cascade);
 
+        // SQL Server refuses a second cascade path from AppSettings to a table, so these rows don't
+        // cascade from AppSettings directly: they go with their CityEx, HotelEx or RoomCategoryEx.
+        modelBuilder.Entity<HotelEx>().HasOne(b => b.AppSettings).WithMany().OnDelete(DeleteBehavior.NoAction);
+        modelBuilder.Entity<RoomCategoryEx>().HasOne(b => b.AppSettings).WithMany().OnDelete(DeleteBehavior.NoAction);
+        modelBuilder.Entity<ContractEx>().HasOne(b => b.AppSettings).WithMany().OnDelete(DeleteBehavior.NoAction);
+
         modelBuilder.Entity<CityEx>().HasIndex(p => new
         {
             p.city_id,

@@ -1342,7 +1342,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.RoomCategoryEx", "RoomCategoryEx")
@@ -1409,7 +1409,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.CityEx", "CityEx")
@@ -1469,7 +1469,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.HotelEx", "HotelEx")

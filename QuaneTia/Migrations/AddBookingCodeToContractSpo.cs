@@ -1469,9 +1469,8 @@ namespace QuaneTia.Migrations
             modelBuilder.Entity("QuaneTia.Models.CityEx", b =>
                 {
                     // Deleting an AppSettings row removes its CitiesEx rows, and cascades below
-                    // that. HPlacements, HotelCategories, HotelExs, Pansions, RoomCategoryEx,
-                    // ContractEx, UploadSettings and spoTypes are also declared to cascade from
-                    // AppSettings.
+                    // that. HPlacements, HotelCategories, Pansions, UploadSettings and spoTypes
+                    // are also declared to cascade from AppSettings.
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany("Cities")
                         .HasForeignKey("AppSettingsId")
@@ -1496,7 +1495,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.RoomCategoryEx", "RoomCategoryEx")
@@ -1567,7 +1566,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     // Removing a CityEx removes the HotelExs under it.
@@ -1633,7 +1632,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     // Removing a HotelEx removes its RoomCategoryEx rows, and through them their

@@ -1433,7 +1433,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.RoomCategoryEx", "RoomCategoryEx")
@@ -1500,7 +1500,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.CityEx", "CityEx")
@@ -1560,7 +1560,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.HotelEx", "HotelEx")

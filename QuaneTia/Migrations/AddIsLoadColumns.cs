@@ -1363,9 +1363,8 @@ namespace QuaneTia.Migrations
 
             modelBuilder.Entity("QuaneTia.Models.CityEx", b =>
                 {
-                    // Every AppSettings relationship in this model is required and cascades;
-                    // deleting one settings row removes all the rows that point to it through
-                    // AppSettingsId.
+                    // Every AppSettings relationship in this model is required. All but HotelEx's,
+                    // RoomCategoryEx's and ContractEx's cascade; those rows go with their CityEx.
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany("Cities")
                         .HasForeignKey("AppSettingsId")
@@ -1390,7 +1389,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     // Deleting a RoomCategoryEx removes its ContractEx rows.
@@ -1462,7 +1461,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     // Deleting a CityEx removes its HotelEx rows and everything below them.
@@ -1527,7 +1526,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     // Deleting a HotelEx removes its RoomCategoryEx rows and, through them, their

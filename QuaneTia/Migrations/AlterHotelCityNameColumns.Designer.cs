@@ -1304,7 +1304,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.RoomCategoryEx", "RoomCategoryEx")
@@ -1371,7 +1371,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.CityEx", "CityEx")
@@ -1431,7 +1431,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.HotelEx", "HotelEx")

@@ -1572,11 +1572,10 @@ namespace QuaneTia.Migrations
 
             modelBuilder.Entity("QuaneTia.Models.CityEx", b =>
                 {
-                    // Every table with an AppSettingsId is owned by one settings row and cascades
-                    // from it. Deleting an AppSettings row removes its CityEx, HotelEx,
-                    // RoomCategoryEx, ContractEx, HPlacements, HotelCategories, Pansions,
-                    // UploadSettings and spoTypes. HotelEx and RoomCategoryEx are also reached
-                    // through CityEx → HotelEx → RoomCategoryEx.
+                    // Every table with an AppSettingsId is owned by one settings row. Deleting an
+                    // AppSettings row removes its CityEx, HPlacements, HotelCategories, Pansions,
+                    // UploadSettings and spoTypes. HotelEx, RoomCategoryEx and ContractEx are
+                    // reached only through CityEx → HotelEx → RoomCategoryEx → ContractEx.
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany("Cities")
                         .HasForeignKey("AppSettingsId")
@@ -1596,12 +1595,12 @@ namespace QuaneTia.Migrations
 
             modelBuilder.Entity("QuaneTia.Models.ContractEx", b =>
                 {
-                    // ContractEx rows are removed both when their settings row is deleted and when
-                    // their RoomCategoryEx is deleted.
+                    // ContractEx rows are removed when their RoomCategoryEx is deleted, not
+                    // straight from their settings row.
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.RoomCategoryEx", "RoomCategoryEx")
@@ -1673,7 +1672,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.CityEx", "CityEx")
@@ -1739,7 +1738,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.HotelEx", "HotelEx")

@@ -1445,9 +1445,9 @@ namespace QuaneTia.Migrations
 
             modelBuilder.Entity("QuaneTia.Models.CityEx", b =>
                 {
-                    // Deleting an AppSettings row cascades to every table here that references it:
-                    // CitiesEx, ContractEx, HPlacements, HotelCategories, HotelExs, Pansions,
-                    // RoomCategoryEx, UploadSettings and spoTypes.
+                    // Deleting an AppSettings row cascades to CitiesEx, HPlacements,
+                    // HotelCategories, Pansions, UploadSettings and spoTypes; HotelExs,
+                    // RoomCategoryEx and ContractEx go with their CitiesEx.
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany("Cities")
                         .HasForeignKey("AppSettingsId")
@@ -1468,11 +1468,11 @@ namespace QuaneTia.Migrations
             modelBuilder.Entity("QuaneTia.Models.ContractEx", b =>
                 {
                     // WithMany() with no argument means AppSettings has no collection navigation
-                    // back to ContractEx. The foreign key is still required and still cascades.
+                    // back to ContractEx. The foreign key is still required, and doesn't cascade.
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.RoomCategoryEx", "RoomCategoryEx")
@@ -1544,7 +1544,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.CityEx", "CityEx")
@@ -1607,7 +1607,7 @@ namespace QuaneTia.Migrations
                     b.HasOne("QuaneTia.Models.AppSettings", "AppSettings")
                         .WithMany()
                         .HasForeignKey("AppSettingsId")
-                        .OnDelete(DeleteBehavior.Cascade)
+                        .OnDelete(DeleteBehavior.NoAction)
                         .IsRequired();
 
                     b.HasOne("QuaneTia.Models.HotelEx", "HotelEx")

@@ -14,8 +14,9 @@ namespace QuaneTia.Tests;
 public class MigrationTests
 {
     readonly Dictionary<string, HashSet<string>> tables = new();
-    // (table, key/index/foreign key name) -> its columns and, for a foreign key, the principal table
-    readonly Dictionary<(string, string), (string[] Columns, string? Principal)> named = new();
+    // (table, key/index/foreign key name) -> its columns and, for a foreign key, the principal table and
+    // whether deleting there cascades
+    readonly Dictionary<(string, string), (string[] Columns, string? Principal, bool Cascade)> named = new();
 
     static readonly Type[] Types = LoadableTypes();
 
@@ -31,12 +32,18 @@ public class MigrationTests
         return tables[table];
     }
 
-    void Add(string table, string name, string[] columns, string? principal = null)
+    void Add(string table, string name, string[] columns, string? principal = null, bool cascade = false)
     {
         Assert.Subset(Columns(table), columns.ToHashSet());
         Assert.True(principal == null || tables.ContainsKey(principal), "no table " + principal);
-        Assert.True(named.TryAdd((table, name), (columns, principal)), name + " exists");
+        Assert.True(named.TryAdd((table, name), (columns, principal, cascade)), name + " exists");
+        // SQL Server refuses a cascading key after which a delete reaches some table by two paths
+        foreach (var from in tables.Keys.Where(_ => cascade))
+            Assert.True(tables.Keys.All(to => CascadePaths(from, to) < 2), $"{name}: multiple cascade paths from {from}");
     }
+
+    int CascadePaths(string from, string to) => from == to ? 1
+        : named.Where(n => n.Value.Cascade && n.Value.Principal == from).Sum(n => CascadePaths(n.Key.Item1, to));
 
     void Drop(string table, string name) => Assert.True(named.Remove((table, name)), $"no {name} on {table}");
 
@@ -48,7 +55,7 @@ public class MigrationTests
                 Assert.True(tables.TryAdd(t.Name, t.Columns.Select(c => c.Name).ToHashSet()), t.Name + " exists");
                 if (t.PrimaryKey != null) Add(t.Name, t.PrimaryKey.Name, t.PrimaryKey.Columns);
                 foreach (var u in t.UniqueConstraints) Add(t.Name, u.Name, u.Columns);
-                foreach (var f in t.ForeignKeys) Add(t.Name, f.Name, f.Columns, f.PrincipalTable);
+                foreach (var f in t.ForeignKeys) Add(t.Name, f.Name, f.Columns, f.PrincipalTable, f.OnDelete == ReferentialAction.Cascade);
                 break;
             case DropTableOperation t:
                 Assert.DoesNotContain(named, n => n.Value.Principal == t.Name && n.Key.Item1 != t.Name);
@@ -63,7 +70,7 @@ public class MigrationTests
                 Assert.True(Columns(c.Table).Remove(c.Name), "no column " + c.Name);
                 break;
             case CreateIndexOperation i: Add(i.Table, i.Name, i.Columns); break;
-            case AddForeignKeyOperation f: Add(f.Table, f.Name, f.Columns, f.PrincipalTable); break;
+            case AddForeignKeyOperation f: Add(f.Table, f.Name, f.Columns, f.PrincipalTable, f.OnDelete == ReferentialAction.Cascade); break;
             case DropIndexOperation i: Drop(i.Table!, i.Name); break;
             case DropForeignKeyOperation f: Drop(f.Table, f.Name); break;
             case SqlOperation s:
