@@ -14,7 +14,8 @@ namespace QuaneTia
         /// Replaces the stored prices for one hotel, offer and partner. The delete uses only the
         /// first record's hotel, spos and partner, so old rows are cleared only for those keys,
         /// whatever keys later records carry. Returns the error messages, and an empty list means
-        /// every record went in.
+        /// every record went in. If any record fails, the delete is rolled back with the rest, so
+        /// the old prices stay.
         /// </summary>
         public List<string> SendSamoCostsOptimized(List<tbl_samoprice> prs)
         {
@@ -229,6 +230,12 @@ namespace QuaneTia
                             // Продолжаем выполнение для других записей
                         }
                     }
+                }
+
+                if (errors.Any())
+                {
+                    transaction.Rollback();
+                    return errors;
                 }
 
                 // Явный коммит транзакции

@@ -20,8 +20,9 @@ namespace QuaneTia
 
         /// <summary>
         /// Replaces the stored prices for one hotel, offer and partner, and returns one message per
-        /// failed row plus any fatal error. An empty list means success. Null or empty input
-        /// returns at once and deletes nothing.
+        /// failed row plus any fatal error. An empty list means success. A failed row rolls back
+        /// the whole batch, the delete included. Null or empty input returns at once and deletes
+        /// nothing.
         /// </summary>
         public async Task<List<string>> SendSamoCostsOptimizedAsync(List<tbl_samoprice> prs)
         {
@@ -209,6 +210,12 @@ namespace QuaneTia
                             result.Add($"Запись {i}: {ex.Message}");
                         }
                     }
+                }
+
+                if (result.Any())
+                {
+                    transaction.Rollback();
+                    return result;
                 }
 
                 // Фиксируем транзакцию

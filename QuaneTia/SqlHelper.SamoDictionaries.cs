@@ -320,6 +320,7 @@ namespace QuaneTia
         public List<string> SendSamoCosts(List<tbl_samoprice> prs)
         {
             List<string> errors = new List<string>();
+            SqlTransaction transaction = null;
             try
             {
                 // The delete clears rows using only the first price's hotel, spos and partner, so
@@ -333,9 +334,10 @@ namespace QuaneTia
                     _connection.Open();
                 }
 
-                // The delete and the inserts run without a transaction. If some inserts fail after
-                // this delete, only the rows that succeeded stay in place for this offer.
-                using (SqlCommand cmd = new SqlCommand(delete, _connection))
+                // The delete and the inserts share one transaction. If an insert fails, it is all
+                // rolled back, so the old rows stay in place for this offer.
+                transaction = _connection.BeginTransaction();
+                using (SqlCommand cmd = new SqlCommand(delete, _connection, transaction))
                 {
                     // With an empty prs, FirstOrDefault gives null and this line throws. The outer
                     // catch then returns that message as the only error, and nothing is deleted.
@@ -358,7 +360,7 @@ namespace QuaneTia
                             "(@hotel,@htplace,@datebeg,@dateend,@nights,@complete,@nights_till,@addcontract,@rroom,@rspotype,@rspos,@currency,@meal,@spotype,@spos,@rqdatebeg,@rqdateend,@rnights,@cure,@room,@pernight,@as_checkin,@rhtplace,@rmeal,@net,@cnet,@partner,@usecontract,@author,@iuser,@adate,@edate,@rqdaysfrom,@rqdaystill,@maxlentour,@minlentour,@cen,@adult,@child,@nobedchild,@infant,@bookcode); SELECT SCOPE_IDENTITY();";
 
 
-                        using (SqlCommand cmd = new SqlCommand(str, _connection))
+                        using (SqlCommand cmd = new SqlCommand(str, _connection, transaction))
                         {
                             cmd.Parameters.AddWithValue("@hotel", price.hotel);
                             cmd.Parameters.AddWithValue("@htplace", price.htplace);
@@ -430,13 +432,22 @@ namespace QuaneTia
                         errors.Add(ex.Message);
                     }
                 }
-                // This runs after the loop even when some rows failed. It gets the spos of the
-                // first row.
+                if (errors.Any())
+                {
+                    transaction.Rollback();
+                    return errors;
+                }
+                transaction.Commit();
+                // This runs only when every row went in. It gets the spos of the first row.
                 ResetSposId(prs.FirstOrDefault().spos);
                 return errors;
             }
             catch (Exception ex)
             {
+                if (transaction?.Connection != null)
+                {
+                    transaction.Rollback();
+                }
                 errors.Add(ex.Message);
                 return errors;
             }
