@@ -469,9 +469,10 @@ public partial class MainWindow : Window
                             {
                                 foreach (var r in s.RoomCategories)
                                 {
-                                    // One contracts request per room category, using the
-                                    // category's Id as the query value.
-                                    var requestUriT = new Uri($"{url2}?Id={r.Id}");
+                                    // One contracts request per room category. The query value
+                                    // is the hotel id, as in the full pass, and the rows of this
+                                    // category are picked out below.
+                                    var requestUriT = new Uri($"{url2}?Id={hotelId}");
                                     HttpRequestMessage request2 = new HttpRequestMessage(HttpMethod.Get, requestUriT);
                                     request2.Headers.Authorization = new AuthenticationHeaderValue("Bearer", _token);
                                     using (var contents = client.Send(request2, HttpCompletionOption.ResponseHeadersRead).Content.ReadAsStream())
@@ -487,7 +488,7 @@ public partial class MainWindow : Window
                                             // first row's season and prices are used.
                                             _updContracts.Where(c => !r.RoomContracts.Any(x => x.contract_id == c.contract_id)).ToList().ForEach(updContract =>
                                             {
-                                                responseData.Where(x => x.Contract.contract_id == updContract.contract_id).GroupBy(x => (x.contract_id)).Select(x => new RoomContract
+                                                responseData.Where(x => x.Contract.contract_id == updContract.contract_id && x.RoomCategory.rc_id == r.rc_id && x.RoomCategory.SubHotel.subhotel_id == s.subhotel_id).GroupBy(x => (x.contract_id)).Select(x => new RoomContract
                                                 {
                                                     endseason = x.First().endseason,
                                                     season_id = x.First().season_id,
