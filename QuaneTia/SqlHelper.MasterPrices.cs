@@ -25,13 +25,15 @@ namespace QuaneTia
         {
             // Writes one special offer and then its dates, history and three relation rows. All of
             // them depend on the identity returned by the first insert. Any exception at any step
-            // makes the method return false. Rows written before that step are not removed here.
+            // makes the method return false. The rows share one transaction, so a failed step
+            // removes the rows written before it.
             try
             {
+                using SqlTransaction transaction = _connection.BeginTransaction();
                 int specialId = 0;
                 string query = "INSERT INTO [dbo].[Specials]([SP_Name], [SP_Type], [SP_IsActive], [SP_DateActive], [SP_Content], [SP_CreateDate], [SP_ShowOnline]) VALUES(@SP_Name, @SP_Type, @SP_IsActive, @SP_DateActive, @SP_Content, @SP_CreateDate, @SP_ShowOnline); SELECT SCOPE_IDENTITY();";
                 var content = CreateXml(Contract.Spo.BonusNote);
-                using (SqlCommand command = new SqlCommand(query, _connection))
+                using (SqlCommand command = new SqlCommand(query, _connection, transaction))
                 {
                     // The name joins the caller's name and the contract id. For example, "Sunrise"
                     // and 15 give "Sunrise=>15=>BonusNight".
@@ -47,7 +49,7 @@ namespace QuaneTia
                     specialId = Convert.ToInt32(await command.ExecuteScalarAsync());
                 }
                 query = "INSERT INTO [dbo].[SpecialsDates]([SD_SpecialKey], [SD_DateFrom], [SD_AddCostContent], [SD_DateTo], [SD_CheckInDateFrom], [SD_CheckInDateTo], [SD_SellDateFrom], [SD_SellDateTo]) VALUES(@SD_SpecialKey, @SD_DateFrom, @SD_AddCostContent, @SD_DateTo, @SD_CheckInDateFrom, @SD_CheckInDateTo, @SD_SellDateFrom, @SD_SellDateTo); SELECT SCOPE_IDENTITY();";
-                using (SqlCommand command = new SqlCommand(query, _connection))
+                using (SqlCommand command = new SqlCommand(query, _connection, transaction))
                 {
                     command.Parameters.AddWithValue("@SD_SpecialKey", specialId);
                     // Min and Max throw on an empty RoomContracts list, and that ends in a false
@@ -68,7 +70,7 @@ namespace QuaneTia
                 // The history row stores a snapshot built from the contract, the offer and coId,
                 // under the user name "QuaneTia".
                 var snapshot = CreateSnSH(Contract, _offer, coId);
-                using (SqlCommand command = new SqlCommand(query, _connection))
+                using (SqlCommand command = new SqlCommand(query, _connection, transaction))
                 {
                     command.Parameters.AddWithValue("@SH_SpecialKey", specialId);
                     command.Parameters.AddWithValue("@SH_SpecialSnapshot", snapshot);
@@ -80,27 +82,28 @@ namespace QuaneTia
                 // special to a different key: CO_PKKey as type 2, coId as type 7 and CO_PartnerKey
                 // as type 1.
                 query = "INSERT INTO [dbo].[SpecialsRelations]([SPR_SpecialKey], [SPR_EntityKey], [SPR_EntityType]) VALUES(@SPR_SpecialKey, @SPR_EntityKey, @SPR_EntityType); SELECT SCOPE_IDENTITY();";
-                using (SqlCommand command = new SqlCommand(query, _connection))
+                using (SqlCommand command = new SqlCommand(query, _connection, transaction))
                 {
                     command.Parameters.AddWithValue("@SPR_SpecialKey", specialId);
                     command.Parameters.AddWithValue("@SPR_EntityKey", _offer.CO_PKKey);
                     command.Parameters.AddWithValue("@SPR_EntityType", 2);
                     await command.ExecuteScalarAsync();
                 }
-                using (SqlCommand command = new SqlCommand(query, _connection))
+                using (SqlCommand command = new SqlCommand(query, _connection, transaction))
                 {
                     command.Parameters.AddWithValue("@SPR_SpecialKey", specialId);
                     command.Parameters.AddWithValue("@SPR_EntityKey", coId);
                     command.Parameters.AddWithValue("@SPR_EntityType", 7);
                     await command.ExecuteScalarAsync();
                 }
-                using (SqlCommand command = new SqlCommand(query, _connection))
+                using (SqlCommand command = new SqlCommand(query, _connection, transaction))
                 {
                     command.Parameters.AddWithValue("@SPR_SpecialKey", specialId);
                     command.Parameters.AddWithValue("@SPR_EntityKey", _offer.CO_PartnerKey);
                     command.Parameters.AddWithValue("@SPR_EntityType", 1);
                     await command.ExecuteScalarAsync();
                 }
+                transaction.Commit();
                 return true;
             }
             catch { return false; }
