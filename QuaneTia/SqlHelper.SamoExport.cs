@@ -149,6 +149,7 @@ namespace QuaneTia
             int curcity = 0;
             int curhot = 0;
             int curroom = 0;
+            bool complete = true;
             // Any exception, including hotel.partner_id.Value on a hotel without an id, ends the
             // whole run and returns false. Price rows written before that point stay in the
             // database, since nothing here wraps them in a transaction.
@@ -188,8 +189,11 @@ namespace QuaneTia
                                         // AddSamoCostOfferAsync reads it back through
                                         // contract.RoomCategoryEx.partner_id for the price row's
                                         // room column.
-                                        await AddSamoCostOfferAsync(context, contract, spotypes, settings, plc,
-                                            hotel.partner_id.Value, room.partner_id.Value);
+                                        // null is a price row that failed to be written. The run
+                                        // goes on, and then reports that not all data went over.
+                                        if (await AddSamoCostOfferAsync(context, contract, spotypes, settings, plc,
+                                            hotel.partner_id.Value, room.partner_id.Value) == null)
+                                            complete = false;
                                     }
                                 }
                             }
@@ -198,7 +202,7 @@ namespace QuaneTia
                     }
                     curhot = 0;
                 }
-                return true;
+                return complete;
             }
             catch (Exception ex)
             {
@@ -207,7 +211,8 @@ namespace QuaneTia
         }
 
         /// <summary>
-        /// Send only one Cost
+        /// Send only one Cost. Returns the row's inc, 0 when nothing is written for it, or null when
+        /// writing it failed.
         /// </summary>
         /// <returns></returns>
         public async Task<int?> AddSamoCostOfferAsync(AppDbContext context, ContractEx contract, List<spoType> spotypes,
@@ -218,7 +223,7 @@ namespace QuaneTia
 
                 int cspo = 0;
                 // Placements are matched by name. If none matches, pl is null, the next line
-                // throws, and the outer catch returns 0.
+                // throws, and the outer catch returns null.
                 var pl = plc.FirstOrDefault(x => x.Placement == contract.HPlacement);
 
                 // A partner_id of 0 means the placement has no id in the booking database yet. The
@@ -321,7 +326,7 @@ namespace QuaneTia
                     }
                     catch (Exception ex)
                     {
-                        return 0;
+                        return null;
                     }
                 }
                 else
@@ -398,13 +403,13 @@ namespace QuaneTia
                     }
                     catch (Exception ex)
                     {
-                        return 0;
+                        return null;
                     }
                 }
             }
             catch
             {
-                return 0;
+                return null;
             }
 
         }
