@@ -156,9 +156,9 @@ namespace QuaneTia
                 await _context.SaveChangesAsync();
                 _context.ChangeTracker.Clear();
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message, "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
             }
                   
         }
