@@ -83,13 +83,13 @@ namespace QuaneTia
 
                         }
                     }
-                    // The button is enabled again only when the block finishes without an
-                    // exception.
-                    AutoLoadMaster.IsEnabled = true;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
+                // The button is enabled again when the block ends, also after an error.
+                AutoLoadMaster.IsEnabled = true;
             }
 
         }
@@ -196,8 +196,11 @@ namespace QuaneTia
 
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                // The run's log shows the failure, and the upload goes on with the stop list as
+                // it now stands.
+                loadinfo.Items.Insert(0, new ListBoxItem() { Content = ex.Message });
             }
         }
         void worker_LoadContractsChanged(object sender, ProgressChangedEventArgs e)
