@@ -566,12 +566,20 @@ namespace QuaneTia
                 downloadpath = saveFileDialogueBox.FileName;
                 string addr = "https://integrationsapi.touroperator.example/home/GetQuaneTia";
 
+                try
+                {
                     var response = await httpclient.GetAsync(addr);
                     response.EnsureSuccessStatusCode();
                     using (var stream = File.Create(downloadpath))
                     {
                         response.Content.ReadAsStreamAsync().Result.CopyTo(stream);
                     }
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
                 try
                 {
                     System.Diagnostics.Process launcher = new System.Diagnostics.Process();
