@@ -426,12 +426,12 @@ namespace QuaneTia
                         }
                     }
                      // One service is added per hotel with partner_id > 0 and isLoad, across all
-                     // cities. City flags are not checked here.
+                     // cities, once the block above has an id. City flags are not checked here.
                      foreach (var c in CityEx) 
                      {
                         foreach (var h1 in c.Hotels)
                         {
-                            if (h1.partner_id > 0 && h1.isLoad)
+                            if (h1.partner_id > 0 && h1.isLoad && _costOffer.CO_Id > 0)
                             {
                                 var cs = new CostOfferService()
                                 {
