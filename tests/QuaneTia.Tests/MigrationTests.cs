@@ -38,8 +38,9 @@ public class MigrationTests
         Assert.True(principal == null || tables.ContainsKey(principal), "no table " + principal);
         Assert.True(named.TryAdd((table, name), (columns, principal, cascade)), name + " exists");
         // SQL Server refuses a cascading key after which a delete reaches some table by two paths
-        foreach (var from in tables.Keys.Where(_ => cascade))
-            Assert.True(tables.Keys.All(to => CascadePaths(from, to) < 2), $"{name}: multiple cascade paths from {from}");
+        if (cascade)
+            foreach (var from in tables.Keys)
+                Assert.True(tables.Keys.All(to => CascadePaths(from, to) < 2), $"{name}: multiple cascade paths from {from}");
     }
 
     int CascadePaths(string from, string to) => from == to ? 1
